@@ -1,0 +1,40 @@
+namespace Integrity.Screen.Dialog
+{
+    using AI;
+    using AI.Menu;
+    
+    /// <summary>
+    /// Builds the storage selector as a dialog box. The dialog gets only PrevScreen and opens
+    /// without the popup sound; the selector behavior added to it carries both NextScreen and
+    /// PrevScreen.
+    /// </summary>
+    public class StorageSelectorFactory : ScreenFactory
+    {
+        public string NextScreen;
+        public Screen PrevScreen;
+
+        public StorageSelectorFactory()
+        {
+            IsDialogBox = true;            
+        }
+
+        protected override Screen ConstructScreen()
+        {
+            DialogBoxDescription ddescription = new DialogBoxDescription();
+            ddescription.PrevScreen = PrevScreen;
+            ddescription.PlayPopupSound = false;            
+            DialogBox mainMenu = new DialogBox();            
+            // The dialog becomes the screen manager's next update screen before it is initialized
+            // or given its behavior.
+            ScreenManager.Instance.NextUpdateScreen = mainMenu;
+            mainMenu.Initialize(ddescription);            
+            StorageSelectorBehaviorDescription description = new StorageSelectorBehaviorDescription();
+            description.NextScreen = NextScreen;
+            description.PrevScreen = PrevScreen;
+            StorageSelectorBehavior selectorBehavior = new StorageSelectorBehavior();
+            selectorBehavior.Initialize(description);
+            mainMenu.Add(selectorBehavior);
+            return mainMenu;
+        }
+    }
+}

@@ -1,0 +1,82 @@
+namespace Integrity.Utils
+{
+    using Microsoft.Xna.Framework;
+    using Microsoft.Xna.Framework.Graphics;
+    using System;
+    using System.Collections.Generic;
+
+    public class ModelHelper
+    {
+        /// <summary>
+        /// Axis-aligned box around the mesh vertices in model space, using the mesh's parent-bone
+        /// transform.
+        /// </summary>
+        public static BoundingBox CalcBB(ModelMesh mesh, Matrix[] bones)
+        {
+            Matrix matrix = bones[mesh.ParentBone.Index];
+            // Min and max start at the opposite extremes; a mesh without vertices returns an
+            // inverted box with min at float.MaxValue and max at float.MinValue.
+            Vector3 vector = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+            Vector3 vector2 = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            foreach (ModelMeshPart part in mesh.MeshParts)
+            {
+                int vertexStride = part.VertexBuffer.VertexDeclaration.VertexStride;
+                int numVertices = part.NumVertices;
+                // Reads the whole vertex buffer as raw bytes and steps through it one vertex
+                // stride at a time.
+                byte[] data = new byte[vertexStride * numVertices];
+                part.VertexBuffer.GetData<byte>(data);
+                for (int i = 0; i < data.Length; i += vertexStride)
+                {
+                    // The position must be the first three floats of each vertex, at byte offsets
+                    // 0, 4 and 8.
+                    float num5 = BitConverter.ToSingle(data, i);
+                    float num6 = BitConverter.ToSingle(data, i + 4);
+                    float num7 = BitConverter.ToSingle(data, i + 8);
+                    Vector3 position = new Vector3(num5, num6, num7);
+                    Vector3 vector4 = Vector3.Transform(position, matrix);
+                    if (vector4.X < vector2.X)
+                    {
+                        vector2.X = vector4.X;
+                    }
+                    if (vector4.X > vector.X)
+                    {
+                        vector.X = vector4.X;
+                    }
+                    if (vector4.Y < vector2.Y)
+                    {
+                        vector2.Y = vector4.Y;
+                    }
+                    if (vector4.Y > vector.Y)
+                    {
+                        vector.Y = vector4.Y;
+                    }
+                    if (vector4.Z < vector2.Z)
+                    {
+                        vector2.Z = vector4.Z;
+                    }
+                    if (vector4.Z > vector.Z)
+                    {
+                        vector.Z = vector4.Z;
+                    }
+                }
+            }
+            return new BoundingBox(vector2, vector);
+        }
+
+        /// <summary>
+        /// Fills bones with the absolute transforms, so the array must be at least as long as
+        /// model.Bones. The name argument is not used.
+        /// </summary>
+        public static List<BoundingBox> CalcBB(Model model, Matrix[] bones, string name)
+        {
+            List<BoundingBox> list = new List<BoundingBox>();
+            model.CopyAbsoluteBoneTransformsTo(bones);
+            foreach (ModelMesh mesh in model.Meshes)
+            {
+                list.Add(CalcBB(mesh, bones));
+            }
+            return list;
+        }
+    }
+}
