@@ -13,7 +13,7 @@ namespace Integrity.Audio
     /// </summary>
     public class WorkEventAudioEngineUpdate : WorkEvent
     {
-        public AudioEngine Engine;
+        public Microsoft.Xna.Framework.Audio.AudioEngine Engine;
 
         public List<WorkEventAudioPlay3D> New3DSounds;
         public List<WorkEventAudioPlay3D> Stop3DSounds;

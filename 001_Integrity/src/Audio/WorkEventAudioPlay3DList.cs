@@ -9,13 +9,10 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using Integrity.Debug;
-using Integrity.Projectile;
 using Integrity.Noise;
-using Integrity.Level;
 using Integrity.Work;
 using Integrity.Utils;
 using Integrity.Component;
-using Integrity.Events;
 using IntegrityModelBS;
 
 namespace Integrity.Audio

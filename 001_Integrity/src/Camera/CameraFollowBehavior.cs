@@ -5,7 +5,6 @@ using Integrity.Work;
 using Microsoft.Xna.Framework;
 using Integrity.Screen;
 using Integrity.Screen.Play;
-using Integrity.Event;
 using Integrity.Cluster;
 
 namespace Integrity.Camera
@@ -78,7 +77,7 @@ namespace Integrity.Camera
             workEventTarget.Target = target;
 
             IPlayScreenService controllerService = (IPlayScreenService)screenService.Services.GetService(typeof(IPlayScreenService));
-            IMap map = controllerService.Map;
+            Map map = controllerService.Map;
 
             workEventTarget.Map = map;
             IClusterManagerService clusterService = (IClusterManagerService)screenService.Services.GetService(typeof(IClusterManagerService));

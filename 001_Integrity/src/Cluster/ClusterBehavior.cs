@@ -6,10 +6,8 @@ using Integrity.Sleep;
 using Integrity.Screen;
 using Integrity.Utils;
 using Integrity.AI;
-using Integrity.Room;
 using Integrity.Tree;
 using Integrity.Stone;
-using Integrity.Wilderness;
 using Integrity.Component;
 using Integrity.Camera;
 

@@ -8,9 +8,6 @@ using Integrity.Noise;
 using Integrity.Work;
 using Integrity.Tree;
 using Integrity.Sleep;
-using Integrity.Debugging;
-using Integrity.Application;
-using Integrity.Device;
 using Integrity.GameMap;
 using Integrity.Camera;
 

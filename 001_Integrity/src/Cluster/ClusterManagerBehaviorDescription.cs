@@ -6,7 +6,6 @@ using Integrity.Tree;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.Noise;
 using Microsoft.Xna.Framework;
-using Integrity.Material;
 using Integrity.GameMap;
 using Integrity.Utils;
 using LTreesLibrary;

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.Component;
 using Integrity.AI;
-using Integrity.Projectile;
 using Integrity.Work;
 using Integrity.Utils;
 using Integrity.Screen;

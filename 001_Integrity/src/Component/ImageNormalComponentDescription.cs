@@ -1,5 +1,4 @@
 using System;
-using Integrity.Component.Binder;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Integrity.Component

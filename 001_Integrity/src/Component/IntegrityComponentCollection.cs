@@ -4,8 +4,6 @@ using Integrity.Component;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.Utils;
 using Integrity.Noise;
-using Integrity.AI.XNAGraphics;
-using Integrity.Drawn3D;
 
 namespace Integrity.Component
 {

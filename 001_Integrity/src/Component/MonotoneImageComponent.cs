@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Integrity.Screen;
-using Integrity.Material;
 
 namespace Integrity.Component
 {

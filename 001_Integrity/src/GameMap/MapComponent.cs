@@ -68,7 +68,7 @@ namespace Integrity.GameMap
                 MapComponentDescription mcd = (MapComponentDescription)DescriptionContainer.DrawDescription;
                 // Visible only when the base check passes and the draw-description sphere meets
                 // the camera frustum.
-                return mcd.ModelBoundingSphere.Bounds.Intersects(cameraService.DrawDescription.BoundingFrustrum);
+                return cameraService.DrawDescription.BoundingFrustrum.Intersects(mcd.ModelBoundingSphere.Bounds);
             }
             else
             {

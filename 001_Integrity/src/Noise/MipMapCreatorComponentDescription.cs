@@ -1,5 +1,4 @@
 using Integrity.Component;
-using Integrity.Work.Pool;
 using Integrity.GameMap;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.Noise;

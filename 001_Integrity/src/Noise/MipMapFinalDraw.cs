@@ -3,9 +3,7 @@ namespace Integrity.Noise
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
-    using Integrity.Noise.Utils;
     using Integrity.Component;
-    using Integrity.Research.Noise;
 
     public class MipMapFinalDraw : DrawComponent3D
     {        

@@ -1,8 +1,5 @@
 using LibNoise.Xna;
 using Integrity.Utils;
-using Integrity.Utils.Xml;
-using Integrity.Work.Pool;
-using Integrity.Utils.Noise;
 
 namespace Integrity.Noise
 {

@@ -1,9 +1,6 @@
 using System;
-using Integrity.Material;
 using LibNoise.Xna;
 using Microsoft.Xna.Framework.Graphics;
-using LibNoise.Xna.Operator;
-using LibNoise.Xna.Generator;
 using Microsoft.Xna.Framework;
 using Integrity.Component;
 using Integrity.Screen;

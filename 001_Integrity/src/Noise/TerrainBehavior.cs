@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Integrity.AI;
-using Integrity.Loom;
 using Integrity.Screen;
 using Integrity.Work;
-using Integrity.Work.Events;
 using Integrity.Utils;
 namespace Integrity.Noise
 {

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using Integrity.Utils;
-using Integrity.Graphics;
 #endregion
 
 namespace Integrity.ParticleSystem

@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.Component;
 using Integrity.Screen;
-using Integrity.Screen.Cameras;
-using Integrity.Registry;
 #endregion
 
 namespace Integrity.ParticleSystem

@@ -14,10 +14,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Integrity.Stone;
 using Integrity.Screen.Play;
 using Integrity.Work;
-using Integrity.World;
-using Integrity.GameMap.Location;
-using Integrity.World.Activity;
-using Integrity.Biometic;
 using IntegritySpeech;
 
 namespace Integrity.Player

@@ -8,8 +8,6 @@ using Integrity.Screen.Play;
 using Integrity.Utils;
 using Integrity.Cluster;
 using Integrity.GameMap;
-using Integrity.Component.Draw3D;
-using Integrity.Sound;
 
 namespace Integrity.Player
 {

@@ -38,7 +38,7 @@ namespace Integrity.QuestSystem
 
         public QuestService(String questFileName)
         {
-            quests = new Dictionary<String, QuestReference>();
+            this.quests = new Dictionary<String, QuestReference>();
             questsFileNamesByPosition = new Dictionary<Vector2, List<string>>();
             questStates = new Dictionary<String, short>();
             registeredQuests = new Dictionary<string, string>();

@@ -13,6 +13,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Integrity.Camera;
 using Integrity.Input;
 using System.Threading;
+using System.Reflection;
 using LibNoise.Xna;
 
 namespace Integrity.Screen
@@ -30,6 +31,10 @@ namespace Integrity.Screen
 
         //Event
         private WorkEventUpdate update;
+
+        // MonoGame runs graphics calls made on worker threads on the main thread, from this queue.
+        private static readonly System.Action runQueuedGraphicsWork = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action),
+            typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
 
         private bool disposeFlag;
 
@@ -185,7 +190,8 @@ namespace Integrity.Screen
 
         /// <summary>
         /// Blocks the calling thread, polling every 1 ms, until the last queued update is complete,
-        /// then updates the batch and swaps its visibility lists. If dispose was requested, it
+        /// then updates the batch and swaps its visibility lists. While it waits it runs the
+        /// graphics work the workers queued for the main thread, which they may be waiting on. If dispose was requested, it
         /// disposes the screen instead.
         /// </summary>
         public virtual void UpdateWait()
@@ -203,6 +209,7 @@ namespace Integrity.Screen
                     }
                     else
                     {
+                        runQueuedGraphicsWork();
                         Thread.Sleep(1);
                     }
                 }

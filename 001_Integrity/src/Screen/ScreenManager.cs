@@ -342,8 +342,8 @@ namespace Integrity.Screen
         }
 
         /// <summary>
-        /// All exit flags are set before any thread is stopped. Each thread is then aborted rather
-        /// than joined.
+        /// All exit flags are set before any thread is stopped. Each thread is then woken and
+        /// joined.
         /// </summary>
         public void Dispose()
         {
@@ -382,7 +382,11 @@ namespace Integrity.Screen
         }
         private void WaitUntilDone(Worker worker, Thread thread)
         {
-            thread.Abort();
+            // Workers of one level share one wait handle, so it is set until this one has ended.
+            while (!thread.Join(10))
+            {
+                worker.Wakeup();
+            }
         }
 
       

@@ -71,7 +71,7 @@ namespace Integrity.Tree
 
             if (base.IsVisible() && cameraService != null)
             {
-                if (!ModelBoundingSphere.Bounds.Intersects(cameraService.DrawDescription.BoundingFrustrum))
+                if (!cameraService.DrawDescription.BoundingFrustrum.Intersects(ModelBoundingSphere.Bounds))
                 {
                     Vector3 position = drawDescription.World.Translation;
 

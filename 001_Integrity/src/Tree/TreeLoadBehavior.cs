@@ -4,9 +4,7 @@ namespace Integrity.Tree
    using Integrity.AI;
    using Integrity.Cluster;
    using Integrity.Collision;
-   using Integrity.Library;
    using Integrity.Screen;
-   using Integrity.Screen.Dev;
    using Integrity.Screen.Play;
    using Integrity.Utils;
    using Integrity.Work;

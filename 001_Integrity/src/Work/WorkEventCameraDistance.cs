@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Integrity.Continuation;
 using Integrity.Camera;
 using Integrity.Utils;
 using Microsoft.Xna.Framework;

@@ -1,5 +1,4 @@
 using System;
-using Integrity.Continuation;
 using Microsoft.Xna.Framework;
 
 namespace Integrity.Work

@@ -303,8 +303,6 @@ namespace Integrity.Work
 
             try
             {
-                //Set the processor affinity of the thread
-                Thread.CurrentThread.SetProcessorAffinity(new int[] { processor });
 
                 while (!exitFlag)
                 {

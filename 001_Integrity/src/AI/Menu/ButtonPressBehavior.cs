@@ -4,6 +4,7 @@ using Integrity.Work;
 using Integrity.Utils;
 using LibNoise.Xna;
 using Integrity.Audio;
+using Integrity.Screen;
 
 namespace Integrity.AI.Menu
 {
@@ -71,7 +72,7 @@ namespace Integrity.AI.Menu
             buttonInEvent.Duration = this.ButtonPressBehaviorDescription.ButtonScaleDuration;
             buttonHighlightEvent.Duration = this.ButtonPressBehaviorDescription.ButtonHighlightDuration;
 
-            AudioEngineService audio = ScreenManager.Instance.AudioEngineService;
+            IAudioEngineService audio = ScreenManager.Instance.AudioEngineService;
             soundPlayEvent.SoundBankName=ScreenManager.Instance.FoundationSoundBankName;
             soundPlayEvent.SoundName = this.ButtonPressBehaviorDescription.SoundName;
 

@@ -188,7 +188,7 @@ namespace Integrity.AI.Menu
                 this.focusColorChangeEvent.SetNewValue = id2.SetAlpha;
 
                 // Init sounds.
-                AudioEngineService audio = ScreenManager.Instance.AudioEngineService;
+                IAudioEngineService audio = ScreenManager.Instance.AudioEngineService;
                 soundPlayEvent.SoundBankName = ScreenManager.Instance.FoundationSoundBankName;
                 selectSoundEvent.SoundBankName = ScreenManager.Instance.FoundationSoundBankName;
             }

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Integrity.AI;
 using Integrity.Screen;
-using Integrity.Main;
 using Integrity.Component;
 using Integrity.Work;
 

@@ -3,11 +3,10 @@ namespace Integrity.Screen.Controller
     using AI;
 	using Utils;
 	using Work;
-    using Particle;
 	using Input;
 	using Component;
 	using AI.Menu;
-	using Screen.Transition;
+	using Integrity.Screen.Transition;
 
     /// <summary>
     /// Controls screen that waits for the B button, plays the back press, then fades to the

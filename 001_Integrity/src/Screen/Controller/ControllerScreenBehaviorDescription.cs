@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Integrity.AI;
 using Integrity.Screen;
-using Integrity.Main;
 using Integrity.Utils;
 using Integrity.Component;
 

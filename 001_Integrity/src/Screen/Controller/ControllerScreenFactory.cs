@@ -2,11 +2,7 @@ using Integrity.Component;
 using Integrity.AI;
 using Integrity.Screen.Transition;
 using Microsoft.Xna.Framework;
-using Integrity.Screen.Menu;
 using Integrity.Screen.Dialog;
-using Integrity.Screen.Level;
-using Integrity.Screen.Controller.States;
-using Integrity.Registry;
 namespace Integrity.Screen.Controller
 {
     /// <summary>

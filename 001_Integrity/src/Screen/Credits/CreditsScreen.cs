@@ -6,10 +6,7 @@ using Integrity.AI;
 using Integrity.Audio;
 using Integrity.Component;
 using Integrity.Input;
-using Integrity.Screen.Menu;
 using Integrity.Screen.Dialog;
-using Integrity.Screen.Controller.States;
-using Integrity.Registry;
 namespace Integrity.Screen.Credits
 {
     /// <summary>

@@ -2,18 +2,12 @@ using Integrity.Component;
 using Integrity.AI;
 using Microsoft.Xna.Framework;
 using Integrity.Work;
-using Integrity.Sound;
-using Integrity.Sound.Nodes;
 using Integrity.Screen;
 using Integrity.Screen.Transition;
 using Integrity.Screen.Play;
 using Integrity.Noise;
 using LibNoise.Xna;
-using Integrity.Utils.Xml;
-using Integrity.Chase;
-using Integrity.Chase.Agents;
 using Microsoft.Xna.Framework.Graphics;
-using Integrity.Component.Lighting;
 
 namespace Integrity.Screen.Dialog
 {

@@ -122,7 +122,7 @@ namespace Integrity.Screen.Dialog
             }
             if (storageContainerResult != null && storageContainerResult.IsCompleted)
             {
-                Screen.Screen current = ScreenManager.Instance.UpdateScreen;
+                Integrity.Screen.Screen current = ScreenManager.Instance.UpdateScreen;
                 StorageDevice device = ScreenManager.Instance.StorageDevice;
                 try
                 {
@@ -196,7 +196,7 @@ namespace Integrity.Screen.Dialog
                     yndbd.NoScreen = "Main Menu";
                     ynf.DialogDescription = ynd;
                     ynf.BehaviorDescription = yndbd;
-                    Screen.Screen s = ynf.CreateScreen();
+                    Integrity.Screen.Screen s = ynf.CreateScreen();
                     ScreenManager.Instance.NextUpdateScreen = s;
                     // Returns without clearing storageContainerResult, so a later Update would
                     // handle the same result again.

@@ -6,7 +6,6 @@ using Integrity.Input;
 using Integrity.Utils;
 using Integrity.Work;
 using Integrity.Screen;
-using Integrity.Pattern.Command;
 
 namespace Integrity.Screen.Dialog
 {

@@ -9,14 +9,9 @@ using Integrity.Work;
 using Integrity.Input;
 using Integrity.Audio;
 using Integrity.GameMap;
-using Integrity.Speech;
-using Integrity.GameMap.Description;
-using Integrity.PhysicsEngine;
 using Integrity.Component;
 using Integrity.AI;
 using Integrity.Screen.Transition;
-using Integrity.GUI;
-using Integrity.GUI.Controls;
 using Integrity.AI.Menu;
 using Integrity.Utils;
 #endregion

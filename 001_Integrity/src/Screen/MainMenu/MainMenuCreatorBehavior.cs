@@ -49,7 +49,7 @@ namespace Integrity.Screen.MainMenu
             // device check, so a failed or absent load never leaves stale values behind.
             ScreenManager.Instance.GameDescription.SetDefault();
             ScreenManager.Instance.GameSave = null;
-            Screen.Screen current = ScreenManager.Instance.UpdateScreen;
+            Integrity.Screen.Screen current = ScreenManager.Instance.UpdateScreen;
 
             // With no device, or one that has been disconnected, the game goes straight to the
             // main menu and nothing is loaded or saved.
@@ -112,7 +112,7 @@ namespace Integrity.Screen.MainMenu
         {
             if (result.IsCompleted)
             {
-                Screen.Screen current = ScreenManager.Instance.UpdateScreen;
+                Integrity.Screen.Screen current = ScreenManager.Instance.UpdateScreen;
                 StorageDevice device = ScreenManager.Instance.StorageDevice;
                 try
                 {

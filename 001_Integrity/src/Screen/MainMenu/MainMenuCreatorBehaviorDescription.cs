@@ -2,13 +2,10 @@ namespace Integrity.Screen.MainMenu
 {
     using Integrity.AI;
     using Integrity.Audio;
-    using Integrity.Server;
     using IntegrityQuest;
-    using IntegrityQuestLocation.Player;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Graphics;
-    using Microsoft.Xna.Framework.Net;
     using System.Runtime.CompilerServices;
 
     /// <summary>

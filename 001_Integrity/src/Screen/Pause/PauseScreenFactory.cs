@@ -1,7 +1,6 @@
 using System.Linq;
 using Integrity.Screen;
 using Microsoft.Xna.Framework;
-using Integrity.Screen.OptionsScreen;
 
 namespace Integrity.Screen.Pause
 {

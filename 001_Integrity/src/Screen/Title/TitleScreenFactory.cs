@@ -1,4 +1,3 @@
-using Integrity.Gui;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.Component;
@@ -12,7 +11,6 @@ using Integrity.Collision;
 using Integrity.Screen;
 using Integrity.GameMap;
 using Microsoft.Xna.Framework.Content;
-using Integrity.GameMap.Location;
 using Integrity.Work;
 using LibNoise.Xna;
 

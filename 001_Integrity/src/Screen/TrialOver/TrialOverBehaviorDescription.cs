@@ -1,6 +1,7 @@
 namespace Integrity.Screen.TrialOver
 {
     using Integrity.AI;
+    using Integrity.Component;
     using Integrity.Screen;
     using Integrity.Screen.Transition;
     using Microsoft.Xna.Framework;
@@ -12,8 +13,8 @@ namespace Integrity.Screen.TrialOver
     /// </summary>
     public class TrialOverBehaviorDescription : BehaviorDescription
     {
-        public ImageDescriptionContainer AButtonDescription;
-        public ImageDescriptionContainer BButtonDescription;
+        public ComponentDescriptionContainer AButtonDescription;
+        public ComponentDescriptionContainer BButtonDescription;
         public string NextScreen;
 
         public override void Copy(BehaviorDescription bd)

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Integrity.Audio;
+using Integrity.Screen;
+using Integrity.Screen.Title;
+using Integrity.Screen.MainMenu;
+
+namespace Integrity
+{
+    /// <summary>
+    /// The game: a 1280x720 window whose update and draw are handed on to the ScreenManager,
+    /// starting at the title screen.
+    /// </summary>
+    public class IntegrityGame : Game
+    {
+        GraphicsDeviceManager graphics;
+
+        public IntegrityGame()
+        {
+            graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = 1280;
+            graphics.PreferredBackBufferHeight = 720;
+            Content.RootDirectory = "Content";
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            AudioEngineDescription audio = new AudioEngineDescription();
+            audio.AudioEngineName = Content.RootDirectory + "/Audio/Integrity.xgs";
+            audio.WaveBanks = new List<string> { Content.RootDirectory + "/Audio/Integrity.xwb" };
+            audio.SoundBankMapping = new Dictionary<string, string> { { "Foundation", Content.RootDirectory + "/Audio/Foundation.xsb" } };
+            ScreenManager.Initialize(this, audio, "Integrity");
+            ScreenManager.Instance.GameSave = new GameSave();
+            ScreenFactoryMgr.Initialize();
+            ScreenFactoryMgr.Instance.Register("Title", new TitleScreenFactory());
+            ScreenFactoryMgr.Instance.Register("Main Menu", new MainMenuFactory());
+            ScreenFactoryMgr.Instance.Get("Title").CreateScreen();
+        }
+
+        protected override void Update(GameTime gameTime)
+        {
+            base.Update(gameTime);
+            ScreenManager.Instance.Update(gameTime);
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            ScreenManager.Instance.Draw();
+            base.Draw(gameTime);
+        }
+
+        protected override void OnExiting(object sender, ExitingEventArgs args)
+        {
+            // The workers are foreground threads: they are ended before the process can end.
+            ScreenManager.Instance.Dispose();
+            base.OnExiting(sender, args);
+        }
+    }
+}
