@@ -13,18 +13,14 @@ namespace Integrity
         {
             try
             {
-                using (IntegrityGame game = new IntegrityGame())
-                {
-                    game.Run();
-                }
+                // Not disposed: MonoGame's DesktopGL crashes starting a second game (the crash
+                // screen) after the first one's GL context was disposed.
+                new IntegrityGame().Run();
             }
             catch (Exception e)
             {
                 Console.Error.WriteLine(e);
-                using (DebugGameCrash crash = new DebugGameCrash(e))
-                {
-                    crash.Run();
-                }
+                new DebugGameCrash(e).Run();
                 if (Integrity.Screen.ScreenManager.Instance != null) Integrity.Screen.ScreenManager.Instance.Dispose();
             }
         }
