@@ -4,8 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Integrity;
+using Integrity.Component;
 using Integrity.Screen;
 using Xunit;
 
@@ -50,18 +53,40 @@ namespace Integrity.Tests
         /// </summary>
         public static IntegrityGame Start()
         {
+            return Start(Path.Combine(Path.GetTempPath(), "integrity-tests-" + Guid.NewGuid().ToString("N")));
+        }
+
+        /// <summary>
+        /// Starts a new game whose saves are in storage, as a fresh start of the program: nobody
+        /// signed in, in trial.
+        /// </summary>
+        public static IntegrityGame Start(string storage)
+        {
             if (ScreenManager.Instance != null) ScreenManager.Instance.Dispose();
-            string storage = Path.Combine(Path.GetTempPath(), "integrity-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("INTEGRITY_STORAGE_ROOT", storage);
+            Storage = Path.Combine(storage, "Integrity");
+            object gamers = typeof(SignedInGamerCollection).GetField("gamers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gamer.SignedInGamers);
+            ((System.Collections.IDictionary)gamers).Clear();
+            Guide.SimulateTrialMode = true;
+            EachFrame = null;
             game = new IntegrityGame();
             keys.Clear();
             game.RunOneFrame();
             return game;
         }
 
+        /// <summary>Called after every frame the driver runs (Start clears it).</summary>
+        public static Action EachFrame;
+
         public static void Frames(int count)
         {
-            for (int i = 0; i < count; i++) game.RunOneFrame();
+            for (int i = 0; i < count; i++) Frame();
+        }
+
+        static void Frame()
+        {
+            game.RunOneFrame();
+            if (EachFrame != null) EachFrame();
         }
 
         /// <summary>Runs frames until the condition holds; fails after maxFrames.</summary>
@@ -70,20 +95,54 @@ namespace Integrity.Tests
             for (int i = 0; i < maxFrames; i++)
             {
                 if (condition()) return;
-                game.RunOneFrame();
+                Frame();
             }
-            Assert.True(condition(), "condition not reached in " + maxFrames + " frames");
+            Assert.True(condition(), "condition not reached in " + maxFrames + " frames; the screen is " + Current.GetType().Name);
         }
 
         /// <summary>Holds a key for a few frames, then lets it go.</summary>
         public static void Press(Keys key)
         {
             keys.Add(key);
-            Frames(4);
+            Frames(6);
             keys.Remove(key);
-            Frames(4);
+            Frames(40);
         }
 
+        /// <summary>The game's save folder (its storage container).</summary>
+        public static string Storage;
+
         public static Screen.Screen Current { get { return ScreenManager.Instance.UpdateScreen; } }
+
+        /// <summary>Presses the key, then runs frames until the screen of type T is current.</summary>
+        public static T PressUntil<T>(Keys key) where T : Screen.Screen
+        {
+            Press(key);
+            Until(() => Current is T);
+            Frames(45);                 // the new screen fades in before it takes input
+            return (T)Current;
+        }
+
+        /// <summary>Title, Start, No to signing in, storage: the main menu.</summary>
+        public static Screen.MainMenu.MainMenuScreen ToMainMenu(bool signIn)
+        {
+            Until(() => Current is Screen.Title.TitleScreen);
+            PressUntil<Screen.Dialog.YNDialog>(Keys.Enter);
+            if (!signIn) Press(Keys.S);
+            return PressUntil<Screen.MainMenu.MainMenuScreen>(Keys.Enter);
+        }
+
+        /// <summary>The volume an audio category plays at (MonoGame keeps it to itself).</summary>
+        public static float Volume(string category)
+        {
+            object cat = ScreenManager.Instance.AudioEngineService.GetCategory(category);
+            return ((float[])cat.GetType().GetField("_volume", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cat))[0];
+        }
+
+        /// <summary>The labels of a menu, in order.</summary>
+        public static List<string> Labels(List<ComponentDescriptionContainer> labels)
+        {
+            return labels.ConvertAll(c => ((StringDescription)c.WorkDescription).Text.ToString());
+        }
     }
 }
