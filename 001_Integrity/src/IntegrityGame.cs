@@ -4,6 +4,7 @@ using Integrity.Audio;
 using Integrity.Screen;
 using Integrity.Screen.Title;
 using Integrity.Screen.MainMenu;
+using Integrity.Screen.Play;
 
 namespace Integrity
 {
@@ -20,6 +21,8 @@ namespace Integrity
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
+            // The terrain uses 32-bit indices.
+            graphics.GraphicsProfile = Microsoft.Xna.Framework.Graphics.GraphicsProfile.HiDef;
             Content.RootDirectory = "Content";
         }
 
@@ -35,6 +38,8 @@ namespace Integrity
             ScreenFactoryMgr.Initialize();
             ScreenFactoryMgr.Instance.Register("Title", new TitleScreenFactory());
             ScreenFactoryMgr.Instance.Register("Main Menu", new MainMenuFactory());
+            ScreenFactoryMgr.Instance.Register("New", new PlayScreenFactory());
+            ScreenFactoryMgr.Instance.Register("Continue", new PlayScreenFactory());
             ScreenFactoryMgr.Instance.Get("Title").CreateScreen();
         }
 

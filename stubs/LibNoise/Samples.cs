@@ -16,15 +16,15 @@ namespace LibNoise.Xna.Samples
     }
 
     /// <summary>
-    /// Rolling terrain: a terrain tile (1/128 of noise space) spans about a quarter of a Perlin cell.
+    /// Rolling terrain: a Perlin cell spans about 21 terrain tiles (a tile is 1/128 of noise space).
     /// </summary>
     public class PerlinSample : NoiseSample
     {
         public override ModuleBase CreateNoise()
         {
             Perlin p = new Perlin(0);
-            p.Frequency = 32;
-            p.OctaveCount = 4;
+            p.Frequency = 6;
+            p.OctaveCount = 5;
             return p;
         }
     }

@@ -234,6 +234,8 @@ namespace Integrity.Screen.Play
             // aspect ratio.
             lightProjection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), Game.GraphicsDevice.Viewport.AspectRatio, 1.0f, 1000.0f);
             lightView = Matrix.CreateLookAt(lightPosition, new Vector3(64, 0, 256), Vector3.Up);
+            // The light shines from its position toward the point its view looks at.
+            lightDirection = Vector3.Normalize(new Vector3(64, 0, 256) - lightPosition);
 
             // Registers this screen as the IPlayScreenService in Services.
             Services.AddService(typeof(IPlayScreenService), this);
