@@ -71,7 +71,7 @@ namespace Integrity.Tests
             EachFrame = null;
             game = new IntegrityGame();
             keys.Clear();
-            game.RunOneFrame();
+            Frame();
             return game;
         }
 
@@ -83,9 +83,14 @@ namespace Integrity.Tests
             for (int i = 0; i < count; i++) Frame();
         }
 
+        // What MonoGame's own run loop does after each frame: the graphics work the workers queued.
+        static readonly Action runQueuedGraphicsWork = (Action)Delegate.CreateDelegate(typeof(Action),
+            typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
+
         static void Frame()
         {
             game.RunOneFrame();
+            runQueuedGraphicsWork();
             if (EachFrame != null) EachFrame();
         }
 
@@ -98,6 +103,15 @@ namespace Integrity.Tests
                 Frame();
             }
             Assert.True(condition(), "condition not reached in " + maxFrames + " frames; the screen is " + Current.GetType().Name);
+        }
+
+        /// <summary>Holds a key down for a number of frames, then lets it go.</summary>
+        public static void Hold(Keys key, int frames)
+        {
+            keys.Add(key);
+            Frames(frames);
+            keys.Remove(key);
+            Frames(10);
         }
 
         /// <summary>Holds a key for a few frames, then lets it go.</summary>

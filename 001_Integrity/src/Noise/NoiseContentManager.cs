@@ -4,6 +4,7 @@ using Integrity.Screen;
 using Microsoft.Xna.Framework.Graphics;
 using Integrity.AI;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using LibNoise.Xna;
 using Integrity.Terrain;
 using Integrity.Utils;
@@ -254,8 +255,11 @@ namespace Integrity.Noise
 
         /// <summary>
         /// Same three-case pattern as LoadTexturePlanar, with TerrainData null on the NoiseTerrain
-        /// marking a load in progress.
+        /// marking a load in progress. The loads and their completions run on different workers,
+        /// so they take turns: the planar started here may finish (SetNoise) before the terrain
+        /// that waits for it is registered below.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void LoadTerrainData(TerrainId id, TerrainReadyBehavior readyBehavior)
         {
             Noise2D noise = LoadNoisePlanar(id.NoiseId, false);
@@ -307,6 +311,7 @@ namespace Integrity.Noise
         /// On the last release the terrain data, dictionary, planar and NoiseTerrain all go back to
         /// their pools, and the planar entry is dropped so a later load regenerates it.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void UnloadTerrainData(TerrainId id)
         {
             Dictionary<TerrainId, NoiseTerrain> nps = terrainData[id.NoiseId];
@@ -333,6 +338,7 @@ namespace Integrity.Noise
         /// Called when a planar is finished: stores it, then schedules the texture build if a
         /// texture was requested and the terrain behaviors waiting on this noise.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void SetNoise(NoiseId id, Noise2D noise, NoisePlanarBehavior sourceBehavior)
         {
             noisePlanars[id] = noise;
@@ -420,6 +426,7 @@ namespace Integrity.Noise
         /// Hands finished terrain data to every waiting behavior, then returns the notify list and
         /// the source behavior to their pools.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void SetTerrainData(TerrainId id, TerrainData td, TerrainBehavior sourceBehavior)
         {
             Dictionary<TerrainId, NoiseTerrain> nds = terrainData[id.NoiseId];

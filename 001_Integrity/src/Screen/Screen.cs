@@ -33,7 +33,7 @@ namespace Integrity.Screen
         private WorkEventUpdate update;
 
         // MonoGame runs graphics calls made on worker threads on the main thread, from this queue.
-        private static readonly System.Action runQueuedGraphicsWork = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action),
+        internal static readonly System.Action RunQueuedGraphicsWork = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action),
             typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
 
         private bool disposeFlag;
@@ -209,7 +209,7 @@ namespace Integrity.Screen
                     }
                     else
                     {
-                        runQueuedGraphicsWork();
+                        RunQueuedGraphicsWork();
                         Thread.Sleep(1);
                     }
                 }

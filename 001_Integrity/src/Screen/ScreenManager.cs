@@ -382,10 +382,12 @@ namespace Integrity.Screen
         }
         private void WaitUntilDone(Worker worker, Thread thread)
         {
-            // Workers of one level share one wait handle, so it is set until this one has ended.
+            // Workers of one level share one wait handle, so it is set until this one has ended;
+            // a worker may be waiting for graphics work it queued for this thread.
             while (!thread.Join(10))
             {
                 worker.Wakeup();
+                Screen.RunQueuedGraphicsWork();
             }
         }
 
