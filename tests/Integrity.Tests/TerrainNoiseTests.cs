@@ -1,0 +1,74 @@
+using System;
+using Integrity.Cluster;
+using Integrity.Noise;
+using Integrity.Screen;
+using Integrity.Terrain;
+using LibNoise.Xna;
+using Xunit;
+
+namespace Integrity.Tests
+{
+    /// <summary>
+    /// The terrain pipeline: the cluster factory's noise ids, the noise planar, the height map.
+    /// </summary>
+    public class TerrainNoiseTests
+    {
+        /// <summary>A cluster's height map, made the way the game makes it.</summary>
+        static TerrainHeightMap Heights(int x, int z)
+        {
+            ClusterBehaviorLoad load = new ClusterBehaviorLoadFactory().New(new ClusterId { X = x, Z = z });
+            TerrainId terrain = ((ClusterBehaviorLoadDescription)load.Description).TerrainId;
+            WorkEventCreateNoisePlanar planar = new WorkEventCreateNoisePlanar();
+            planar.NoiseId = terrain.NoiseId;
+            planar.Noise = new Noise2D(terrain.NoiseId.Width, terrain.NoiseId.Height, new LibNoise.Xna.Samples.PerlinSample().CreateNoise(), null);
+            planar.Execute(null);
+            WorkEventCreateHeightMap heightMap = new WorkEventCreateHeightMap(32, 32);
+            heightMap.Noise = planar.Noise;
+            heightMap.Scale = terrain.Scale;
+            heightMap.TerrainData = new TerrainData(ScreenManager.Instance.Game, 32, 32, terrain.Scale, terrain.Bumpiness);
+            heightMap.Execute(null);
+            return heightMap.TerrainData.HeightMap;
+        }
+
+        [Fact]
+        public void NeighbouringClustersAgreeOnTheirSharedEdges()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                TerrainHeightMap a = Heights(3, 5), east = Heights(4, 5), south = Heights(3, 6);
+                for (int i = 0; i < 32; i++)
+                {
+                    Assert.Equal(a.GetHeight(31, i), east.GetHeight(0, i));
+                    Assert.Equal(a.GetHeight(i, 0), south.GetHeight(i, 31));
+                }
+                Assert.NotEqual(a.GetHeight(30, 4), east.GetHeight(1, 4));
+            });
+        }
+
+        [Fact]
+        public void AClustersHeightsRepeatVaryAndStayInTheTerrainsRange()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                TerrainHeightMap first = Heights(7, 2), again = Heights(7, 2);
+                float min = float.MaxValue, max = float.MinValue;
+                for (int x = 0; x < 32; x++)
+                {
+                    for (int z = 0; z < 32; z++)
+                    {
+                        float h = first.GetHeight(x, z);
+                        Assert.Equal(h, again.GetHeight(x, z));
+                        min = Math.Min(min, h);
+                        max = Math.Max(max, h);
+                    }
+                }
+                Assert.True(max - min > 1, "the tile is flat");
+                // The blend weights need heights within -63..318; the tree bands stop at 256.
+                Assert.InRange(min, 0f, 256f);
+                Assert.InRange(max, 0f, 256f);
+            });
+        }
+    }
+}
