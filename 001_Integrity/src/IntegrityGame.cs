@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Integrity.Audio;
+using Integrity.QuestSystem;
 using Integrity.Screen;
 using Integrity.Screen.Title;
 using Integrity.Screen.MainMenu;
@@ -35,6 +36,7 @@ namespace Integrity
             audio.SoundBankMapping = new Dictionary<string, string> { { "Foundation", Content.RootDirectory + "/Audio/Foundation.xsb" } };
             ScreenManager.Initialize(this, audio, "Integrity");
             ScreenManager.Instance.GameSave = new GameSave();
+            new QuestService("Quests/QuestFileNames");
             ScreenFactoryMgr.Initialize();
             ScreenFactoryMgr.Instance.Register("Title", new TitleScreenFactory());
             ScreenFactoryMgr.Instance.Register("Main Menu", new MainMenuFactory());
