@@ -81,9 +81,31 @@ def write_set(folder, xgs, xwb, wave_bank_name, xsb, cues, seconds):
     write_xsb(os.path.join(folder, xsb), wave_bank_name, cues)
 
 
+def speech_phones():
+    """The phone set of the speech library's letter-to-sound rules and dictionary."""
+    data = os.path.join(ROOT, "002_IntegritySpeech", "IntegritySpeechContent")
+    phones = set()
+    for line in open(os.path.join(data, "cmulex_lts.txt")):
+        parts = line.split()
+        if parts and parts[0] == "PHONE" and parts[1] != "epsilon":
+            phones.update(parts[1].split("-"))
+    for line in open(os.path.join(data, "cmudict.txt")):
+        phones.update(line.split()[1:])
+    return sorted(phones)
+
+
 if __name__ == "__main__":
     # The game's sounds: the "Foundation" sound bank (ScreenManager.FoundationSoundBankName).
     effects = ["MenuMove", "Select", "Back", "Dialog", "EffectExample", "Motor_Loop"]
     write_set(os.path.join(ROOT, "001_Integrity", "Content", "Audio"), "Integrity.xgs", "Integrity.xwb",
               "Integrity", "Foundation.xsb",
               [(c, "Effects") for c in effects] + [("VoiceExample", "Voice")], 0.1)
+
+    # The speech library's banks: a cue per phoneme, and diphone cues ("a-b", "pau" for silence)
+    # for the dictionary's "hello" only, so other words fall back to phonemes.
+    speech = os.path.join(ROOT, "002_IntegritySpeech", "Content", "Win")
+    write_set(speech, "voicetest.xgs", "MV1 Phonemes Wave Bank.xwb", "MV1 Phonemes",
+              "MV1 Phonemes Sound Bank.xsb", [(p, "Voice") for p in speech_phones()], 0.05)
+    hello = ["pau", "hh", "ah", "l", "ow", "pau"]
+    write_set(speech, None, "MV1 Diphones Wave Bank.xwb", "MV1 Diphones", "MV1 Diphones Sound Bank.xsb",
+              [(a + "-" + b, "Voice") for a, b in zip(hello, hello[1:])], 0.05)

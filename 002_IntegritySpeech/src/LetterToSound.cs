@@ -21,7 +21,7 @@ namespace IntegritySpeech
         /// </summary>
         static LetterToSound()
         {
-            string ip = Utterance.GetAppPath() + @"\IntegritySpeechContent\cmulex_lts.txt";
+            string ip = Path.Combine(Utterance.GetAppPath(), "IntegritySpeechContent", "cmulex_lts.txt");
             FileStream fs = new FileStream(ip, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
             string fileData = sr.ReadToEnd();

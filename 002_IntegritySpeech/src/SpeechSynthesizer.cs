@@ -26,12 +26,12 @@ namespace IntegritySpeech
             lstSynthesizedTextSync = new List<SynthesizedText>();
             lstSynthesizedTextAsync = new List<SynthesizedText>();
 
-            audioEngine = new AudioEngine("Content\\Win\\voicetest.xgs");
-            waveBankPhonemes = new WaveBank(audioEngine, "Content\\Win\\MV1 Phonemes Wave Bank.xwb");
-            soundBankPhonemes = new SoundBank(audioEngine, "Content\\Win\\MV1 Phonemes Sound Bank.xsb");
+            audioEngine = new AudioEngine("Content/Win/voicetest.xgs");
+            waveBankPhonemes = new WaveBank(audioEngine, "Content/Win/MV1 Phonemes Wave Bank.xwb");
+            soundBankPhonemes = new SoundBank(audioEngine, "Content/Win/MV1 Phonemes Sound Bank.xsb");
 
-            waveBankDiphones = new WaveBank(audioEngine, "Content\\Win\\MV1 Diphones Wave Bank.xwb");
-            soundBankDiphones = new SoundBank(audioEngine, "Content\\Win\\MV1 Diphones Sound Bank.xsb");
+            waveBankDiphones = new WaveBank(audioEngine, "Content/Win/MV1 Diphones Wave Bank.xwb");
+            soundBankDiphones = new SoundBank(audioEngine, "Content/Win/MV1 Diphones Sound Bank.xsb");
 
             // Plain LetterToSound is not touched here, so its file is read on the first call to
             // GetPhonemes.
@@ -228,8 +228,6 @@ namespace IntegritySpeech
                     {
                         if (curCue.IsStopped || curCue.IsStopping)
                         {
-                            curPhonemeIndex++;
-
                             // After the last unit ends, the item is marked Done and removed on the
                             // synthesizer's next ClearDone.
                             if (curPhonemeIndex >= curPhonemes.Count)
@@ -242,6 +240,7 @@ namespace IntegritySpeech
                                 string ph = curPhonemes[curPhonemeIndex];
                                 curCue = soundBank.GetCue(ph);
                                 curCue.Play();
+                                curPhonemeIndex++;
                             }
                         }
                     }
