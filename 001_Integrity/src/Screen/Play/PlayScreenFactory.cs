@@ -5,6 +5,7 @@ using Integrity.Cluster;
 using Integrity.GameMap;
 using Integrity.Player;
 using Integrity.Sky;
+using Integrity.Stone;
 
 namespace Integrity.Screen.Play
 {
@@ -48,6 +49,7 @@ namespace Integrity.Screen.Play
             // The cluster manager comes before the player, whose moves look it up.
             ClusterManagerBehavior clusterManager = new ClusterManagerBehavior();
             clusterManager.Initialize(new ClusterManagerBehaviorDescription());
+            clusterManager.RegisterFirstClusterLoadType(new StoneClusterLoadTypeFactory());
             playScreen.Add(clusterManager);
 
             MapComponentDescription mcd = new MapComponentDescription();

@@ -1,0 +1,72 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Integrity.Camera;
+using Integrity.Cluster;
+using Integrity.Component;
+using Integrity.GameMap;
+using Integrity.Screen.Play;
+using Integrity.Stone;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Integrity.Tests
+{
+    /// <summary>Stones in the terrain clusters.</summary>
+    public class StoneTests
+    {
+        /// <summary>The stones of the clusters the manager has loaded.</summary>
+        internal static List<TexturedComponent> Stones(PlayScreen play)
+        {
+            object manager = play.Services.GetService(typeof(IClusterManagerService));
+            IDictionary loaded = (IDictionary)typeof(ClusterManagerBehavior).GetField("loadedClusters", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+            FieldInfo cbd = typeof(ClusterBehaviorLoad).GetField("cbd", BindingFlags.Instance | BindingFlags.NonPublic);
+            List<TexturedComponent> stones = new List<TexturedComponent>();
+            foreach (object load in loaded.Values.Cast<object>().ToList())
+                foreach (ClusterItemBehavior b in ((ClusterBehaviorDescription)cbd.GetValue(load)).FirstBehaviors.OfType<StoneBehavior>())
+                    stones.Add(((StoneBehaviorDescription)b.Description).Stone);
+            return stones;
+        }
+
+        static MapComponentDescription Placed(MapComponent c)
+        {
+            return (MapComponentDescription)c.DescriptionContainer.UpdateDescription;
+        }
+
+        static bool OnTheMap(PlayScreen play, MapComponent c)
+        {
+            MapCell cell = new MapCell();
+            return play.Map.GetCell(Placed(c).ModelBoundingSphere.Bounds.Center, cell) && cell.RegisteredComponents.Contains(c);
+        }
+
+        [Fact]
+        public void LoadedClustersHoldStonesOnTheTerrainAndOnTheMapThatGoWithTheirCluster()
+        {
+            GameDriver.Run(() =>
+            {
+                PlayScreen play = PlayTests.NewGame();
+                IClusterManagerService clusters = (IClusterManagerService)play.Services.GetService(typeof(IClusterManagerService));
+                GameDriver.Until(() => Stones(play).Count > 0 && Stones(play).All(s => OnTheMap(play, s)), 1500);
+
+                List<TexturedComponent> stones = Stones(play);
+                foreach (TexturedComponent stone in stones)
+                {
+                    MapComponentDescription placed = Placed(stone);
+                    Vector3 at = placed.World.Translation;
+                    Assert.Equal(clusters.GetHeight(at), at.Y, 2);
+                    // The bounding sphere is the model's own, moved by the stone's world transform.
+                    BoundingSphere model = ((MapComponentDescription)stone.DescriptionContainer.WorkDescription).OriginBoundingSphere.Bounds;
+                    Assert.True(model.Radius > 0);
+                    Assert.Equal(Vector3.Transform(model.Center, placed.World), placed.ModelBoundingSphere.Bounds.Center);
+                }
+
+                ICameraService camera = (ICameraService)play.Services.GetService(typeof(ICameraService));
+                Vector3 away = new PlayScreenFactory().Start + new Vector3(620, 0, 0);
+                camera.UpdateDescription.Position = away;
+                camera.DrawDescription.Position = away;
+                GameDriver.Until(() => stones.All(s => !OnTheMap(play, s)), 3000);
+            });
+        }
+    }
+}
