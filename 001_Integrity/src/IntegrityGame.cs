@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Integrity.Audio;
 using Integrity.QuestSystem;
+using Integrity.Tree;
 using Integrity.Screen;
 using Integrity.Screen.Title;
 using Integrity.Screen.MainMenu;
@@ -37,6 +38,10 @@ namespace Integrity
             ScreenManager.Initialize(this, audio, "Integrity");
             ScreenManager.Instance.GameSave = new GameSave();
             new QuestService("Quests/QuestFileNames");
+            // The trees of every kind are made in the background while the menus run.
+            TreeContentManager.Initialize(this, 3);
+            foreach (string kind in new[] { "Gardenwood", "Rug", "Birch", "Graywood", "Pine" })
+                TreeContentManager.Instance.LoadTree(kind);
             ScreenFactoryMgr.Initialize();
             ScreenFactoryMgr.Instance.Register("Title", new TitleScreenFactory());
             ScreenFactoryMgr.Instance.Register("Main Menu", new MainMenuFactory());

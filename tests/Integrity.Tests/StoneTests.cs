@@ -34,10 +34,17 @@ namespace Integrity.Tests
             return (MapComponentDescription)c.DescriptionContainer.UpdateDescription;
         }
 
-        static bool OnTheMap(PlayScreen play, MapComponent c)
+        /// <summary>Where a component stands: the centre of its bounding sphere.</summary>
+        internal static Vector3 At(MapComponent c)
+        {
+            return ((MapComponentDescription)c.DescriptionContainer.UpdateDescription).ModelBoundingSphere.Bounds.Center;
+        }
+
+        /// <summary>Whether the map's cell at a place holds the component.</summary>
+        internal static bool OnTheMap(PlayScreen play, MapComponent c, Vector3 at)
         {
             MapCell cell = new MapCell();
-            return play.Map.GetCell(Placed(c).ModelBoundingSphere.Bounds.Center, cell) && cell.RegisteredComponents.Contains(c);
+            return play.Map.GetCell(at, cell) && cell.RegisteredComponents.Contains(c);
         }
 
         [Fact]
@@ -47,9 +54,10 @@ namespace Integrity.Tests
             {
                 PlayScreen play = PlayTests.NewGame();
                 IClusterManagerService clusters = (IClusterManagerService)play.Services.GetService(typeof(IClusterManagerService));
-                GameDriver.Until(() => Stones(play).Count > 0 && Stones(play).All(s => OnTheMap(play, s)), 1500);
+                GameDriver.Until(() => Stones(play).Count > 0 && Stones(play).All(s => OnTheMap(play, s, At(s))), 1500);
 
                 List<TexturedComponent> stones = Stones(play);
+                List<Vector3> places = stones.ConvertAll(At);
                 foreach (TexturedComponent stone in stones)
                 {
                     MapComponentDescription placed = Placed(stone);
@@ -65,7 +73,8 @@ namespace Integrity.Tests
                 Vector3 away = new PlayScreenFactory().Start + new Vector3(620, 0, 0);
                 camera.UpdateDescription.Position = away;
                 camera.DrawDescription.Position = away;
-                GameDriver.Until(() => stones.All(s => !OnTheMap(play, s)), 3000);
+                // Stones are pooled and may stand elsewhere later: their old places are checked.
+                GameDriver.Until(() => Enumerable.Range(0, stones.Count).All(i => !OnTheMap(play, stones[i], places[i])), 3000);
             });
         }
     }

@@ -6,6 +6,9 @@ using Integrity.GameMap;
 using Integrity.Player;
 using Integrity.Sky;
 using Integrity.Stone;
+using Integrity.Tree;
+using Integrity.Work;
+using LibNoise.Xna;
 
 namespace Integrity.Screen.Play
 {
@@ -50,6 +53,8 @@ namespace Integrity.Screen.Play
             ClusterManagerBehavior clusterManager = new ClusterManagerBehavior();
             clusterManager.Initialize(new ClusterManagerBehaviorDescription());
             clusterManager.RegisterFirstClusterLoadType(new StoneClusterLoadTypeFactory());
+            // Trees are placed once the tree content manager has made them all.
+            TreeContentManager.Instance.AddDoneEvent(new RegisterTrees { ClusterManager = clusterManager });
             playScreen.Add(clusterManager);
 
             MapComponentDescription mcd = new MapComponentDescription();
@@ -65,6 +70,17 @@ namespace Integrity.Screen.Play
             playScreen.Add(sky);
 
             return playScreen;
+        }
+
+        private class RegisterTrees : WorkEvent
+        {
+            public IClusterManagerService ClusterManager;
+
+            public override void Execute(Yield yield)
+            {
+                ClusterManager.RegisterLastClusterLoadType(new TreeClusterLoadTypeFactory());
+                base.Execute(yield);
+            }
         }
 
         /// <summary>
