@@ -52,7 +52,9 @@ namespace Integrity.Screen.Play
             // The cluster manager comes before the player, whose moves look it up.
             ClusterManagerBehavior clusterManager = new ClusterManagerBehavior();
             clusterManager.Initialize(new ClusterManagerBehaviorDescription());
-            clusterManager.RegisterFirstClusterLoadType(new StoneClusterLoadTypeFactory());
+            // As the cluster load factory counts them: none to two stones, none to six trees.
+            clusterManager.RegisterFirstClusterLoadType(new ClusterLoadTypeFactory(
+                new StoneLoadBehaviorFactory(), () => new StoneLoadBehaviorDescription(), d => d.Random.Next(3)));
             // Trees are placed once the tree content manager has made them all.
             TreeContentManager.Instance.AddDoneEvent(new RegisterTrees { ClusterManager = clusterManager });
             playScreen.Add(clusterManager);
@@ -78,7 +80,8 @@ namespace Integrity.Screen.Play
 
             public override void Execute(Yield yield)
             {
-                ClusterManager.RegisterLastClusterLoadType(new TreeClusterLoadTypeFactory());
+                ClusterManager.RegisterLastClusterLoadType(new ClusterLoadTypeFactory(
+                    new TreeLoadBehaviorFactory(), () => new TreeLoadBehaviorDescription(), d => d.Random.Next(7)));
                 base.Execute(yield);
             }
         }
