@@ -16,17 +16,20 @@ namespace Integrity.Tests
     /// <summary>Stones in the terrain clusters.</summary>
     public class StoneTests
     {
-        /// <summary>The stones of the clusters the manager has loaded.</summary>
-        internal static List<TexturedComponent> Stones(PlayScreen play)
+        /// <summary>The descriptions of the clusters the manager has loaded.</summary>
+        internal static List<ClusterBehaviorDescription> Loaded(PlayScreen play)
         {
             object manager = play.Services.GetService(typeof(IClusterManagerService));
             IDictionary loaded = (IDictionary)typeof(ClusterManagerBehavior).GetField("loadedClusters", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
             FieldInfo cbd = typeof(ClusterBehaviorLoad).GetField("cbd", BindingFlags.Instance | BindingFlags.NonPublic);
-            List<TexturedComponent> stones = new List<TexturedComponent>();
-            foreach (object load in loaded.Values.Cast<object>().ToList())
-                foreach (ClusterItemBehavior b in ((ClusterBehaviorDescription)cbd.GetValue(load)).FirstBehaviors.OfType<StoneBehavior>())
-                    stones.Add(((StoneBehaviorDescription)b.Description).Stone);
-            return stones;
+            return loaded.Values.Cast<object>().ToList().ConvertAll(load => (ClusterBehaviorDescription)cbd.GetValue(load));
+        }
+
+        /// <summary>The stones of the clusters the manager has loaded.</summary>
+        internal static List<TexturedComponent> Stones(PlayScreen play)
+        {
+            return Loaded(play).SelectMany(c => c.FirstBehaviors.OfType<StoneBehavior>())
+                .Select(b => ((StoneBehaviorDescription)b.Description).Stone).ToList();
         }
 
         static MapComponentDescription Placed(MapComponent c)

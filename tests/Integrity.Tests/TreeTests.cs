@@ -1,10 +1,7 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Integrity.Camera;
 using Integrity.Cluster;
-using Integrity.Component;
 using Integrity.GameMap;
 using Integrity.Screen.Play;
 using Integrity.Tree;
@@ -19,11 +16,7 @@ namespace Integrity.Tests
     {
         static List<TreeBehaviorDescription> Trees(PlayScreen play)
         {
-            object manager = play.Services.GetService(typeof(IClusterManagerService));
-            IDictionary loaded = (IDictionary)typeof(ClusterManagerBehavior).GetField("loadedClusters", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
-            FieldInfo cbd = typeof(ClusterBehaviorLoad).GetField("cbd", BindingFlags.Instance | BindingFlags.NonPublic);
-            return loaded.Values.Cast<object>().ToList()
-                .SelectMany(load => ((ClusterBehaviorDescription)cbd.GetValue(load)).LastBehaviors.OfType<TreeBehavior>())
+            return StoneTests.Loaded(play).SelectMany(c => c.LastBehaviors.OfType<TreeBehavior>())
                 .Select(b => (TreeBehaviorDescription)b.Description).ToList();
         }
 
