@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Integrity.Camera;
 using Integrity.Cluster;
+using Integrity.Component;
 using Integrity.GameMap;
 using Integrity.Screen.Play;
 using Integrity.Tree;
