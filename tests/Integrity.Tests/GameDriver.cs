@@ -83,14 +83,11 @@ namespace Integrity.Tests
             for (int i = 0; i < count; i++) Frame();
         }
 
-        // What MonoGame's own run loop does after each frame: the graphics work the workers queued.
-        static readonly Action runQueuedGraphicsWork = (Action)Delegate.CreateDelegate(typeof(Action),
-            typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
-
         static void Frame()
         {
             game.RunOneFrame();
-            runQueuedGraphicsWork();
+            // What MonoGame's own run loop does after each frame: the graphics work the workers queued.
+            Screen.Screen.RunQueuedGraphicsWork();
             if (EachFrame != null) EachFrame();
         }
 

@@ -33,7 +33,7 @@ namespace Integrity.Screen
         private WorkEventUpdate update;
 
         // MonoGame runs graphics calls made on worker threads on the main thread, from this queue.
-        internal static readonly System.Action RunQueuedGraphicsWork = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action),
+        public static readonly System.Action RunQueuedGraphicsWork = (System.Action)System.Delegate.CreateDelegate(typeof(System.Action),
             typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
 
         private bool disposeFlag;
