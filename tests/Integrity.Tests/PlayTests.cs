@@ -105,6 +105,31 @@ namespace Integrity.Tests
         }
 
         [Fact]
+        public void AClusterUnloadedWhileNoLoadIsPendingLoadsAgainWhenTheCameraReturns()
+        {
+            GameDriver.Run(() =>
+            {
+                PlayScreen play = NewGame();
+                IClusterManagerService clusters = Clusters(play);
+                ICameraService camera = (ICameraService)play.Services.GetService(typeof(ICameraService));
+                int cx = (int)start.X / 31, cz = (int)start.Z / 31;
+                Action<Vector3> moveTo = p => { camera.UpdateDescription.Position = p; camera.DrawDescription.Position = p; };
+                Vector3 east = start + new Vector3(62, 0, 0);
+                // Out east and back: the loaded clusters then span cx - 2 to cx + 4.
+                moveTo(east);
+                GameDriver.Until(() => Loaded(clusters, cx + 4, cz) && !Loaded(clusters, cx - 2, cz), 3000);
+                moveTo(start);
+                GameDriver.Until(() => Loaded(clusters, cx - 2, cz), 3000);
+                GameDriver.Frames(120);
+                // East again needs no load; cx - 2 is left behind and unloads.
+                moveTo(east);
+                GameDriver.Until(() => !Loaded(clusters, cx - 2, cz), 3000);
+                moveTo(start);
+                GameDriver.Until(() => Loaded(clusters, cx - 2, cz), 3000);
+            });
+        }
+
+        [Fact]
         public void TheClusterManagerAsksForTheFiveByFiveClustersAroundTheCameraNotYetLoaded()
         {
             WorkEventClusterManager scan = new WorkEventClusterManager();

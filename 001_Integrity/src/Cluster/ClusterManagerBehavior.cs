@@ -144,6 +144,8 @@ namespace Integrity.Cluster
             NoiseContentManager.Instance.UnloadTerrainData(ci.TerrainId);
             loadFactory.Free(loadedClusters[ci]);
             loadedClusters.Remove(ci);
+            // The scan must see it gone, or it never asks for this cluster again.
+            lock (workClusters) workClusters.Remove(ci);
             behaviorFactory.Free(cb);
         }
 

@@ -37,6 +37,7 @@ namespace Integrity.Cluster
             }
             ClustersToCreate.Clear();
 
+            lock (LoadedClusters)
             foreach (ClusterId c in surroundingClusters.Keys)
             {
                 //if haven't loaded cluster, then put it in the load template
