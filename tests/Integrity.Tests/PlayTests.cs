@@ -57,6 +57,8 @@ namespace Integrity.Tests
                 int cx = (int)start.X / 31, cz = (int)start.Z / 31;
                 GameDriver.Until(() => Enumerable.Range(-2, 5).All(dx => Enumerable.Range(-2, 5).All(dz => Loaded(clusters, cx + dx, cz + dz))), 1500);
                 Assert.False(Loaded(clusters, cx + 3, cz));
+                Assert.False(clusters.IsOnHeightmap(new Vector3(-10, 0, start.Z)));     // west of cluster 0
+                Assert.Equal(-1000, clusters.GetHeight(new Vector3(-10, 0, start.Z)));
                 Vector3 p = PlayerPosition(play);
                 Assert.Equal(clusters.GetHeight(p) + 1.5f, p.Y, 2);
             });

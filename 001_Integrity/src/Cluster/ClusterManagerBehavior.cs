@@ -187,8 +187,7 @@ namespace Integrity.Cluster
         }
 
         /// <summary>
-        /// Clusters are 31 units wide: pos.X 70 gives id.X 2. The cast truncates toward zero, so
-        /// -10 and 10 both map to 0.
+        /// Clusters are 31 units wide: pos.X 70 gives id.X 2, and -10 gives -1 (rounded down).
         /// </summary>
         public bool IsOnHeightmap(Vector3 pos) 
         {
@@ -197,8 +196,8 @@ namespace Integrity.Cluster
             lock(heightIdFactory)
             {
                 id = heightIdFactory.New();
-                id.X = (int)(pos.X / 31.0f);
-                id.Z = (int)(pos.Z / 31.0f);
+                id.X = (int)System.Math.Floor(pos.X / 31.0f);
+                id.Z = (int)System.Math.Floor(pos.Z / 31.0f);
                 if (loadedClusters.ContainsKey(id))
                 {
                     result = true;
@@ -217,8 +216,8 @@ namespace Integrity.Cluster
             lock (heightIdFactory)
             {
                 id = heightIdFactory.New();
-                id.X = (int)(pos.X / 31.0f);
-                id.Z = (int)(pos.Z / 31.0f);
+                id.X = (int)System.Math.Floor(pos.X / 31.0f);
+                id.Z = (int)System.Math.Floor(pos.Z / 31.0f);
                 height = GetHeight(pos, id);
                 heightIdFactory.Free(id);
 
