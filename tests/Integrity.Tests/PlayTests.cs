@@ -132,6 +132,24 @@ namespace Integrity.Tests
         }
 
         [Fact]
+        public void TheCameraStartsWithTheViewAndProjectionOfItsDescription()
+        {
+            CameraComponentDescription d = new CameraComponentDescription
+            {
+                Position = start, Target = start + Vector3.UnitZ, UpVector = Vector3.Up,
+                FieldOfView = MathHelper.PiOver4, AspectRatio = 16 / 9f, NearPlainDistance = 0.1f, FarPlainDistance = 500,
+            };
+            CameraComponent camera = new CameraComponent();
+            camera.Initialize(d);
+            Matrix view = Matrix.CreateLookAt(start, start + Vector3.UnitZ, Vector3.Up);
+            Matrix projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, 16 / 9f, 0.1f, 500);
+            Assert.Equal(view, camera.UpdateDescription.View);
+            Assert.Equal(projection, camera.UpdateDescription.Projection);
+            Assert.Equal(view, camera.DrawDescription.View);
+            Assert.Equal(projection, camera.DrawDescription.Projection);
+        }
+
+        [Fact]
         public void TheClusterManagerAsksForTheFiveByFiveClustersAroundTheCameraNotYetLoaded()
         {
             WorkEventClusterManager scan = new WorkEventClusterManager();

@@ -49,8 +49,8 @@ namespace Integrity.Camera
         }
 
         /// <summary>
-        /// Projection and view are computed on the work description, and the update description's
-        /// matrices are then copied into the draw description.
+        /// Projection and view are computed on the work description and copied into the update and
+        /// draw descriptions.
         /// </summary>
         public override void Initialize(IntegrityDescription d)
         {
@@ -58,8 +58,8 @@ namespace Integrity.Camera
 
             WorkDescription.UpdateProjection();            
             WorkDescription.UpdateView();
-            UpdateDescription.Projection = UpdateDescription.Projection;
-            UpdateDescription.View = UpdateDescription.View;
+            UpdateDescription.Projection = WorkDescription.Projection;
+            UpdateDescription.View = WorkDescription.View;
             DrawDescription.Projection = UpdateDescription.Projection;
             DrawDescription.View = UpdateDescription.View;
         }
