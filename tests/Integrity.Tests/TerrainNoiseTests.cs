@@ -1,4 +1,5 @@
 using System;
+using Integrity.AI;
 using Integrity.Cluster;
 using Integrity.Noise;
 using Integrity.Screen;
@@ -43,6 +44,43 @@ namespace Integrity.Tests
                     Assert.Equal(a.GetHeight(i, 0), south.GetHeight(i, 31));
                 }
                 Assert.NotEqual(a.GetHeight(30, 4), east.GetHeight(1, 4));
+            });
+        }
+
+        static bool Ready(Behavior b) { return b.StateEntity.State == BehaviorState.COMPLETE_STATE; }
+
+        [Fact]
+        public void NoiseReleasedWhileBeingMadeIsDroppedAndMadeAgainOnTheNextLoad()
+        {
+            GameDriver.Run(() =>
+            {
+                PlayTests.NewGame();
+                NoiseContentManager noise = NoiseContentManager.Instance;
+                TerrainId terrain = ((ClusterBehaviorLoadDescription)new ClusterBehaviorLoadFactory().New(new ClusterId { X = 60, Z = 60 }).Description).TerrainId;
+                TerrainReadyBehavior dropped = new TerrainReadyBehavior { Parent = new Behavior() };
+                noise.LoadTerrainData(terrain, dropped);
+                noise.UnloadTerrainData(terrain);
+                NoiseId sand = new NoiseId(64, 64, -1, 1, -1, 1, typeof(LibNoise.Xna.Samples.PerlinSample), false);
+                TextureReadyBehavior droppedTexture = new TextureReadyBehavior { Parent = new Behavior() };
+                noise.LoadTexturePlanar(sand, droppedTexture);
+                noise.UnloadTexturePlanar(sand);
+                GameDriver.Frames(300);
+                Assert.False(Ready(dropped) || Ready(droppedTexture));
+
+                TerrainReadyBehavior again = new TerrainReadyBehavior { Parent = new Behavior() };
+                noise.LoadTerrainData(terrain, again);
+                TextureReadyBehavior textureAgain = new TextureReadyBehavior { Parent = new Behavior() };
+                noise.LoadTexturePlanar(sand, textureAgain);
+                GameDriver.Until(() => Ready(again) && Ready(textureAgain));
+                Assert.NotNull(again.NoiseTerrain.TerrainData);
+                Assert.NotNull(textureAgain.NoiseTexture.Texture);
+
+                // The texture's last holder lets go: the next load makes it anew.
+                noise.UnloadTexturePlanar(sand);
+                TextureReadyBehavior third = new TextureReadyBehavior { Parent = new Behavior() };
+                noise.LoadTexturePlanar(sand, third);
+                GameDriver.Until(() => Ready(third));
+                Assert.NotNull(third.NoiseTexture.Texture);
             });
         }
 

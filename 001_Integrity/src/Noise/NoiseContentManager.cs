@@ -203,7 +203,7 @@ namespace Integrity.Noise
                 // The caller stays in PROCESSING until SetMipMapTexture marks it COMPLETE.
                 readyBehavior.StateEntity.State = BehaviorState.PROCESSING_STATE;
                 noiseTriggers.Add(readyBehavior);
-                textureNotifiers.Add(noiseId, noiseTriggers);
+                textureNotifiers[noiseId] = noiseTriggers;
             }
             else if( textures[noiseId] != null)
             {
@@ -232,19 +232,24 @@ namespace Integrity.Noise
         }
 
         /// <summary>
-        /// The texture is disposed only when its last reference is released. Throws
-        /// KeyNotFoundException for an id that is not loaded.
+        /// The texture is disposed only when its last reference is released, and its planar is
+        /// dropped so a later load makes it again. A texture still in progress holds no reference:
+        /// its waiters are dropped and SetMipMapTexture disposes it. Throws KeyNotFoundException
+        /// for an id that is not loaded.
         /// </summary>
         public void UnloadTexturePlanar(NoiseId id)
         {
             NoiseTexture nt = textures[id];
-            nt.DecrementReferenceCount();
-            if (nt.ReferenceCount == 0)
+            if (nt != null)
+            {
+                nt.DecrementReferenceCount();
+            }
+            if (nt != null && nt.ReferenceCount == 0)
             {
                 nt.Texture.Dispose();
                 nt.Texture = null;
                 textures.Remove(id);
-
+                noisePlanars.Remove(id);
             }
             if (textureNotifiers.ContainsKey(id))
             {
@@ -309,15 +314,20 @@ namespace Integrity.Noise
 
         /// <summary>
         /// On the last release the terrain data, dictionary, planar and NoiseTerrain all go back to
-        /// their pools, and the planar entry is dropped so a later load regenerates it.
+        /// their pools, and the planar entry is dropped so a later load regenerates it. A terrain
+        /// still in progress holds no reference: its waiters are dropped and SetTerrainData
+        /// releases it.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void UnloadTerrainData(TerrainId id)
         {
             Dictionary<TerrainId, NoiseTerrain> nps = terrainData[id.NoiseId];
             NoiseTerrain nt = nps[id];
-            nt.DecrementReferenceCount();
-            if (nt.ReferenceCount == 0)
+            if (nt.TerrainData != null)
+            {
+                nt.DecrementReferenceCount();
+            }
+            if (nt.TerrainData != null && nt.ReferenceCount == 0)
             {
                 terrainDataFactory.Free(nt.TerrainData);
                 nt.TerrainData = null;
@@ -329,7 +339,7 @@ namespace Integrity.Noise
             }
             if (terrainNotifiers.ContainsKey(id))
             {
-                terrainNotifiers.Remove(id);
+                terrainNotifiers[id].Clear();
             }
 
         }
@@ -418,6 +428,7 @@ namespace Integrity.Noise
                 nt.Texture.Dispose();
                 nt.Texture = null;
                 textures.Remove(id);
+                noisePlanars.Remove(id);
             }
 
         }
@@ -445,10 +456,14 @@ namespace Integrity.Noise
             notifyListFactory.Free(notifyList);
             terrainNotifiers.Remove(id);
 
+            // Released while it was being made: nobody holds it, and its planar goes too so a
+            // later load makes it again.
             if (nt.ReferenceCount == 0)
             {
                 nt.TerrainData = null;
                 terrainData.Remove(id.NoiseId);
+                terrainFactory.Free(noisePlanars[id.NoiseId]);
+                noisePlanars.Remove(id.NoiseId);
             }
             terrainBehaviorFactory.Free(sourceBehavior);
         }
