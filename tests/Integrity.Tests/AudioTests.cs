@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Integrity.Audio;
+using Integrity.Work;
 using Integrity.Screen;
 using Xunit;
 
@@ -20,6 +22,25 @@ namespace Integrity.Tests
 
                 audio.GetCategory("Effects").SetVolume(0.4f);
                 Assert.Equal(0.4f, GameDriver.Volume("Effects"), 3);
+            });
+        }
+
+        [Fact]
+        public void AStoppedSoundListPlaysNoFurtherCues()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                IAudioEngineService audio = ScreenManager.Instance.AudioEngineService;
+                WorkEventAudioPlayList list = new WorkEventAudioPlayList { AudioPlayEvents = new List<WorkEventAudioPlay>() };
+                foreach (string cue in new[] { "MenuMove", "Select", "Back", "Dialog" })
+                    list.AudioPlayEvents.Add(new WorkEventAudioPlay { SoundBankName = "Foundation", SoundName = cue, Pitch = 0 });
+                audio.PlaySoundList(list);
+                GameDriver.Until(() => list.AudioPlayEvents[0].Cue != null, 60);
+                audio.StopSoundList(list);
+                GameDriver.Until(() => list.StateEntity.State == WorkState.COMPLETE_STATE, 120);
+                GameDriver.Frames(30);
+                Assert.Null(list.AudioPlayEvents[3].Cue);
             });
         }
     }

@@ -45,11 +45,12 @@ namespace Integrity.Audio
     }
 
     /// <summary>
-    /// Holds a list of audio play events and an index into it.
+    /// Holds a list of audio play events, an index into it and whether it was asked to stop.
     /// </summary>
     public class WorkEventAudioPlayList : WorkEvent
     {
         public  int Index;
+        public bool IsStopped;
         public List<WorkEventAudioPlay>  AudioPlayEvents;
 
         public WorkEventAudioPlayList()

@@ -93,7 +93,8 @@ namespace Integrity.Audio
                     // A cue that is stopping counts as done, so the next cue starts while the
                     // previous one fades out.
                     apl.Index++;
-                    if (apl.Index >= apl.AudioPlayEvents.Count)
+                    // A stop request ends the whole list instead of letting it move on.
+                    if (apl.IsStopped || apl.Index >= apl.AudioPlayEvents.Count)
                     {
                         this.expiredSoundLists.Add(apl);
                     }
@@ -117,7 +118,8 @@ namespace Integrity.Audio
             foreach (WorkEventAudioPlayList apl in this.NewSoundLists)
             {
                 // Starts with the first cue. Index is not reset here, so a reused list must come
-                // in with Index at 0.
+                // in with Index at 0; an earlier stop is cleared.
+                apl.IsStopped = false;
                 this.PlayWorkEvent(apl.AudioPlayEvents[0]);
                 this.workingSoundLists.Add(apl);
             }
@@ -125,15 +127,14 @@ namespace Integrity.Audio
             // Check if a sound list needs to stop.
             foreach (WorkEventAudioPlayList apl in this.StopSoundLists)
             {
+                apl.IsStopped = true;
                 // Lists that already finished have Index past the end and are skipped.
                 if (apl.Index < apl.AudioPlayEvents.Count)
                 {
                     Cue cue = apl.AudioPlayEvents[apl.Index].Cue;
                     if (cue != null)
                     {
-                        // Stopping the current cue makes the next pass advance the list, so the
-                        // remaining cues still play. The 3D version uses IsStopped to prevent
-                        // that.
+                        // Once the current cue stops, the next pass ends the list.
                         cue.Stop(AudioStopOptions.Immediate);
                     }
                 }
@@ -284,7 +285,7 @@ namespace Integrity.Audio
             }
             this.expired3DSounds.Clear();
 
-            // Same setup as Play3DWorkEvent but without setting "Pitch".
+            // Same setup as Play3DWorkEvent.
             for (int i = 0; i < this.New3DSounds.Count; i++)
             {
                 WorkEventAudioPlay3D ap = this.New3DSounds[i];
@@ -295,6 +296,7 @@ namespace Integrity.Audio
                 ap.Listener.Up = this.CameraDescription.UpVector;
                 ap.Listener.Forward = this.CameraDescription.Target - this.CameraDescription.Position;
                 ap.Cue.Apply3D(ap.Listener, ap.Emitter);
+                ap.Cue.SetVariable("Pitch", ap.Pitch);
                 ap.Cue.Play();
                 this.working3DSounds.Add(ap);
             }
