@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Integrity.Audio;
 using Integrity.Work;
+using Microsoft.Xna.Framework.Audio;
 using Integrity.Screen;
 using Xunit;
 
@@ -22,6 +23,22 @@ namespace Integrity.Tests
 
                 audio.GetCategory("Effects").SetVolume(0.4f);
                 Assert.Equal(0.4f, GameDriver.Volume("Effects"), 3);
+            });
+        }
+
+        [Fact]
+        public void NewBackgroundMusicStopsTheOld()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                WorkEventAudioPlayBackground music = new WorkEventAudioPlayBackground { SoundBankName = "Foundation", SoundName = "Motor_Loop" };
+                music.AddToQueue();
+                GameDriver.Until(() => ScreenManager.Instance.BackgroundMusic != null, 60);
+                Cue first = ScreenManager.Instance.BackgroundMusic;
+                music.AddToQueue();
+                GameDriver.Until(() => ScreenManager.Instance.BackgroundMusic != first, 60);
+                Assert.True(first.IsDisposed);
             });
         }
 

@@ -23,9 +23,13 @@ namespace Integrity.Audio
         {
             base.Execute(yield);
 
-            // Holds the cue that was playing before the swap; it is not stopped or disposed here,
-            // so the old music keeps its own state.
+            // The music playing before the swap is stopped and let go, so only one track plays.
             Cue BGCue = ScreenManager.Instance.BackgroundMusic;
+            if (BGCue != null)
+            {
+                BGCue.Stop(AudioStopOptions.Immediate);
+                BGCue.Dispose();
+            }
             IAudioEngineService audioSerivce = ScreenManager.Instance.AudioEngineService;
             // GetSoundBank indexes a dictionary, so an unknown SoundBankName throws
             // KeyNotFoundException.
