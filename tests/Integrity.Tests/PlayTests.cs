@@ -76,6 +76,8 @@ namespace Integrity.Tests
                 Vector3 after = PlayerPosition(play);
                 Assert.True(Vector3.Distance(before, after) > 3, "the player did not move");
                 Assert.Equal(clusters.GetHeight(after) + 1.5f, after.Y, 2);
+                IPlayerService player = (IPlayerService)play.Services.GetService(typeof(IPlayerService));
+                Assert.True(Vector3.Distance(after, player.ModelDescription.World.Translation) < 0.001f, "the model is not where the player is");
 
                 ICameraService camera = (ICameraService)play.Services.GetService(typeof(ICameraService));
                 Vector3 look = camera.UpdateDescription.Target - camera.UpdateDescription.Position;

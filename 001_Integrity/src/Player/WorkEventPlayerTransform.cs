@@ -172,7 +172,7 @@ namespace Integrity.Player
                 // order does not change the result.
                 ModelDescription.World = rotation
                     * Matrix.CreateScale(ModelScale)
-                    * Matrix.CreateTranslation(ray.Position);
+                    * Matrix.CreateTranslation(NewMatrix.Translation);
             }
 
             else
