@@ -1,4 +1,6 @@
+using Integrity.Screen;
 using Integrity.Screen.Title;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace Integrity.Tests
@@ -13,6 +15,8 @@ namespace Integrity.Tests
                 GameDriver.Start();
                 GameDriver.Frames(5);
                 Assert.IsType<TitleScreen>(GameDriver.Current);
+                // The options start at their defaults, the ambient grey of Gama 1 included.
+                Assert.Equal(new Vector3(0.1f), ScreenManager.Instance.GameDescription.AmbientColor);
             });
         }
     }

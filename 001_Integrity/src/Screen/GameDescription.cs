@@ -47,10 +47,9 @@ namespace Integrity.Screen
 
         public GameDescription()
         {
-            SetDefault();
-            // This assignment runs after SetDefault and overwrites the ambient color SetDefault
-            // computed, leaving it at zero.
+            // Runs before SetDefault, which computes the ambient color from Gama.
             ambientColor = new Vector3();
+            SetDefault();
         }
 
         /// <summary>
