@@ -132,6 +132,23 @@ namespace Integrity.Tests
         }
 
         [Fact]
+        public void TheMainMenuCreatorFindsTheAutoSaveAndShowsTheMainMenu()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                Directory.CreateDirectory(GameDriver.Storage);
+                File.WriteAllText(Path.Combine(GameDriver.Storage, "Integrity_AutoSave.xml"), "<GameSave />");
+                MainMenuScreen menu = GameDriver.ToMainMenu(signIn: false);
+                MainMenuCreatorBehavior creator = new MainMenuCreatorBehavior();
+                creator.Initialize(new MainMenuCreatorBehaviorDescription());
+                menu.Add(creator);
+                GameDriver.Until(() => GameDriver.Current is MainMenuScreen && GameDriver.Current != menu);
+                Assert.False(ScreenManager.Instance.GameSave.NewGame);
+            });
+        }
+
+        [Fact]
         public void CreditsAndBack()
         {
             GameDriver.Run(() =>

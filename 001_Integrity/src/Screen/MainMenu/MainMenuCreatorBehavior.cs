@@ -48,7 +48,7 @@ namespace Integrity.Screen.MainMenu
             // Options are reset to defaults and the save cleared on every Update, before the
             // device check, so a failed or absent load never leaves stale values behind.
             ScreenManager.Instance.GameDescription.SetDefault();
-            ScreenManager.Instance.GameSave = null;
+            ScreenManager.Instance.GameSave = new GameSave();
             Integrity.Screen.Screen current = ScreenManager.Instance.UpdateScreen;
 
             // With no device, or one that has been disconnected, the game goes straight to the
@@ -167,8 +167,6 @@ namespace Integrity.Screen.MainMenu
                     filename = ScreenManager.Instance.GameDescription.GameName + "_AutoSave.xml";
                     if (ScreenManager.Instance.StorageContainer.FileExists(filename))
                     {
-                        // GameSave was set to null in Update, so this line depends on something
-                        // assigning GameSave before it runs.
                         ScreenManager.Instance.GameSave.NewGame = false;
                     }
 
