@@ -134,11 +134,13 @@ namespace Integrity.Screen.Dialog
                     {
                         try
                         {
-                            Stream stream = sc.OpenFile(filename, FileMode.Open);
-                            XmlSerializer deserializer = new XmlSerializer(typeof(GameDescription));
-                            GameDescription gd = (GameDescription)deserializer.Deserialize(stream);
-                            stream.Close();
-                            ScreenManager.Instance.GameDescription = gd;
+                            using (Stream stream = sc.OpenFile(filename, FileMode.Open))
+                            {
+                                XmlSerializer deserializer = new XmlSerializer(typeof(GameDescription));
+                                GameDescription gd = (GameDescription)deserializer.Deserialize(stream);
+                                stream.Close();
+                                ScreenManager.Instance.GameDescription = gd;
+                            }
                         }
                         catch 
                         {

@@ -125,15 +125,16 @@ namespace Integrity.Screen.MainMenu
                     {
                         try
                         {
-                            Stream myFileStream = ScreenManager.Instance.StorageContainer.OpenFile(filename, FileMode.Open);
-                            XmlSerializer deserializer = new XmlSerializer(typeof(GameDescription));
-                            GameDescription gd = (GameDescription)deserializer.Deserialize(myFileStream);
-                            // The stream is closed only on success; if deserialization throws, the
-                            // stream is not closed here.
-                            myFileStream.Close();
-                            // Replaces the defaults set in Update, so later names such as the
-                            // autosave file come from the loaded options.
-                            ScreenManager.Instance.GameDescription = gd;
+                            // The stream is closed whether or not deserialization throws.
+                            using (Stream myFileStream = ScreenManager.Instance.StorageContainer.OpenFile(filename, FileMode.Open))
+                            {
+                                XmlSerializer deserializer = new XmlSerializer(typeof(GameDescription));
+                                GameDescription gd = (GameDescription)deserializer.Deserialize(myFileStream);
+                                myFileStream.Close();
+                                // Replaces the defaults set in Update, so later names such as the
+                                // autosave file come from the loaded options.
+                                ScreenManager.Instance.GameDescription = gd;
+                            }
                         }
                         catch (Exception e)
                         {

@@ -841,13 +841,14 @@ namespace Integrity.Screen.Options
                     {
                         StorageContainer container = ScreenManager.Instance.StorageContainer;
                         string filename = ScreenManager.Instance.GameDescription.GameName + "_Options.xml";
-                        // FileMode.Create overwrites an existing options file.
-                        Stream stream = container.OpenFile(filename, FileMode.Create);
-                        XmlSerializer serializer = new XmlSerializer(typeof(GameDescription));
-                        serializer.Serialize(stream, gd);
-                        // An exception before this line skips Close, and the catch below does not
-                        // close the stream either.
-                        stream.Close();
+                        // FileMode.Create overwrites an existing options file. The stream is
+                        // closed whether or not the write throws.
+                        using (Stream stream = container.OpenFile(filename, FileMode.Create))
+                        {
+                            XmlSerializer serializer = new XmlSerializer(typeof(GameDescription));
+                            serializer.Serialize(stream, gd);
+                            stream.Close();
+                        }
                     }
                     catch (Exception)
                     {
@@ -894,7 +895,7 @@ namespace Integrity.Screen.Options
 
         /// <summary>
         /// Async variant of the save. It is not called from this file. The existing file is deleted
-        /// and created again, and the container is disposed only on success.
+        /// and created again; the stream and the container are closed on failure too.
         /// </summary>
         public void OpenStorageContainerCallback(IAsyncResult result)
         {
@@ -903,17 +904,21 @@ namespace Integrity.Screen.Options
                 StorageDevice sd = ScreenManager.Instance.StorageDevice;
                 try
                 {
-                    StorageContainer container = sd.EndOpenContainer(result);
-                    string filename = ScreenManager.Instance.GameDescription.GameName + "_Options.xml";
-                    if (container.FileExists(filename))
+                    using (StorageContainer container = sd.EndOpenContainer(result))
                     {
-                        container.DeleteFile(filename);
+                        string filename = ScreenManager.Instance.GameDescription.GameName + "_Options.xml";
+                        if (container.FileExists(filename))
+                        {
+                            container.DeleteFile(filename);
+                        }
+                        using (Stream stream = container.CreateFile(filename))
+                        {
+                            XmlSerializer serializer = new XmlSerializer(typeof(GameDescription));
+                            serializer.Serialize(stream, ScreenManager.Instance.GameDescription);
+                            stream.Close();
+                        }
+                        container.Dispose();
                     }
-                    Stream stream = container.CreateFile(filename);
-                    XmlSerializer serializer = new XmlSerializer(typeof(GameDescription));
-                    serializer.Serialize(stream, ScreenManager.Instance.GameDescription);
-                    stream.Close();
-                    container.Dispose();
                 }
                 catch (Exception)
                 {
