@@ -8,6 +8,7 @@ using Integrity.Screen.Options;
 using Integrity.Screen.Title;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -164,6 +165,29 @@ namespace Integrity.Tests
                 menu.Add(creator);
                 GameDriver.Until(() => GameDriver.Current is MainMenuScreen && GameDriver.Current != menu);
                 Assert.False(ScreenManager.Instance.GameSave.NewGame);
+            });
+        }
+
+        class WrappingDialog : DialogBox
+        {
+            public string Wrap(string message)
+            {
+                font = ScreenManager.Instance.Game.Content.Load<SpriteFont>("Fonts/Font14");
+                return FormatMessage(message);
+            }
+        }
+
+        [Fact]
+        public void DialogMessagesWrapWithinTheBox()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                const string message = "Error reading storage device. Game progress will not be saved. Would you like to select a different storage device?";
+                string wrapped = new WrappingDialog().Wrap(message);
+                SpriteFont font = ScreenManager.Instance.Game.Content.Load<SpriteFont>("Fonts/Font14");
+                Assert.Equal(message, wrapped.Replace("\n", " ").Trim());
+                Assert.All(wrapped.Split('\n'), line => Assert.True(font.MeasureString(line).X <= 425, "too wide: " + line));
             });
         }
 

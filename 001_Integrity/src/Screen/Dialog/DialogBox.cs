@@ -93,7 +93,7 @@ namespace Integrity.Screen.Dialog
                 while (word < words.Length)
                 {
                     string lastStr = "";
-                    // Width is measured on the line built so far, before the next word is added.
+                    // Width is measured on the line built so far with the next word added.
                     while (length.X < maxTextLength && word < words.Length)
                     {
                         lastStr += currentWord;
@@ -102,7 +102,7 @@ namespace Integrity.Screen.Dialog
                         if (word < words.Length)
                         {
                             currentWord = words[word];
-                            length = font.MeasureString(lastStr);
+                            length = font.MeasureString(lastStr + currentWord);
                         }
                     }
                     if (word < words.Length)
