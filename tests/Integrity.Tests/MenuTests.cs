@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Integrity.Screen;
 using Integrity.Screen.Credits;
 using Integrity.Screen.Dialog;
@@ -218,6 +219,22 @@ namespace Integrity.Tests
                 GameDriver.Press(Keys.Enter);
                 GameDriver.Until(() => GameDriver.Current is MainMenuScreen && GameDriver.Current != menu);
                 Assert.True(opened);
+                Assert.True(Guide.IsTrialMode);
+            });
+        }
+
+        [Fact]
+        public void UnlockWithNobodySignedInAnyMoreReturnsToTheMainMenu()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                MainMenuScreen menu = GameDriver.ToMainMenu(signIn: true);
+                object gamers = typeof(SignedInGamerCollection).GetField("gamers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gamer.SignedInGamers);
+                ((System.Collections.IDictionary)gamers).Clear();
+                GameDriver.Press(Keys.S);
+                GameDriver.Press(Keys.Enter);
+                GameDriver.Until(() => GameDriver.Current is MainMenuScreen && GameDriver.Current != menu);
                 Assert.True(Guide.IsTrialMode);
             });
         }

@@ -24,15 +24,15 @@ namespace Integrity.Screen.Dialog
             base.Initialize(bd);
             // SignedInGamers returns null for a pad with nobody signed in, so the marketplace is
             // only opened for a signed-in gamer and when no other Guide overlay is already
-            // showing.
+            // showing. Either way the dialog moves on once no Guide is showing.
             SignedInGamer gamer = SignedInGamer.SignedInGamers[ScreenManager.Instance.PrimaryPlayerIndex];
 
             if (gamer != null && !Guide.IsVisible)
             {
                 Guide.ShowMarketplace(ScreenManager.Instance.PrimaryPlayerIndex);
-                showingGuide = true;
-                UpdateFlag = true;
             }
+            showingGuide = true;
+            UpdateFlag = true;
         }
 
         public override void Update()
