@@ -5,6 +5,7 @@ using Integrity.Noise;
 using Integrity.Screen;
 using Integrity.Terrain;
 using LibNoise.Xna;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace Integrity.Tests
@@ -45,6 +46,17 @@ namespace Integrity.Tests
                 }
                 Assert.NotEqual(a.GetHeight(30, 4), east.GetHeight(1, 4));
             });
+        }
+
+        [Fact]
+        public void AHeightQueryBeyondAScaledMapStaysInItsLastCell()
+        {
+            float[,] heights = new float[33, 33];
+            for (int x = 0; x < 33; x++)
+                for (int z = 0; z < 33; z++) heights[x, z] = x + 100 * z;
+            TerrainHeightMap map = new TerrainHeightMap(heights, 2);
+            Assert.Equal(1 + 100 * 2, map.GetHeight(new Vector3(2, 0, 4)));
+            Assert.Equal(31 + 100 * 31, map.GetHeight(new Vector3(80, 0, 70)));    // the map spans 64
         }
 
         static bool Ready(Behavior b) { return b.StateEntity.State == BehaviorState.COMPLETE_STATE; }

@@ -124,9 +124,10 @@ namespace Integrity.Terrain
             int left = (int)positionOnHeightmap.X / (int)terrainScale;
             int top = (int)positionOnHeightmap.Z / (int)terrainScale;
 
-            if (left >= heightmapWidth)
+            // Clamped to the last cell, which is the world extent over the scale.
+            if (left >= heightmapWidth / terrainScale)
             {
-                left = (int)heightmapWidth - 1;
+                left = (int)(heightmapWidth / terrainScale) - 1;
             }
 
             // Positions before the origin use cell 0.
@@ -135,9 +136,9 @@ namespace Integrity.Terrain
                 left = 0;
             }
 
-            if (top >= heightmapHeight)
+            if (top >= heightmapHeight / terrainScale)
             {
-                top = (int)heightmapHeight - 1;
+                top = (int)(heightmapHeight / terrainScale) - 1;
             }
 
             if (top < 0)
