@@ -78,6 +78,8 @@ namespace Integrity.AI.Menu
 			//-----------
 			// setup the menu descriptions
 			this.Items.Clear();
+			this.TextDescriptions.Clear();
+			this.BackgroundDescriptions.Clear();
 			foreach(string name in menuContainerDescription.MenuNames) 
 			{
 				MenuItemDescription desc = new MenuItemDescription();
