@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Integrity.Component;
 using Integrity.Screen;
 using Integrity.Screen.Credits;
 using Integrity.Screen.Dialog;
@@ -49,6 +50,21 @@ namespace Integrity.Tests
                 Assert.False(gd.InvertedYAxis);
                 Assert.Equal(1f, gd.MusicVolume);
                 Assert.Equal(1.4f, gd.VoiceVolume);
+            });
+        }
+
+        [Fact]
+        public void TheFocusedItemFlashesAndGoesOnFlashingAfterAMove()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                MainMenuScreen menu = GameDriver.ToMainMenu(signIn: false);
+                GameDriver.Press(Keys.S);
+                HashSet<byte> alphas = new HashSet<byte>();
+                GameDriver.EachFrame = () => alphas.Add(((ImageDescription)menu.MenuBackgrounds[1].UpdateDescription).Color.A);
+                GameDriver.Frames(150);
+                Assert.True(alphas.Count > 10, "the focused item does not flash");
             });
         }
 

@@ -196,7 +196,7 @@ namespace Integrity.AI.Menu
 
         /// <summary>
         /// Input events are queued even when there are no background slots, so stick, pad and A
-        /// button completions still arrive; AButtonComplete guards on the count.
+        /// button completions still arrive; AButtonComplete and Move guard on the count.
         /// </summary>
         public override void AddChildren(IScreenService screenService)
         {
@@ -335,12 +335,13 @@ namespace Integrity.AI.Menu
 
         /// <summary>
         /// Moves focus one entry and scrolls the window when focus would leave it; input is ignored
-        /// while a focus, unfocus or highlight animation is running.
+        /// while a focus, unfocus or highlight animation is running, or with no background slots.
         /// </summary>
         private void Move(bool up)
         {
-            // Prevents moving before last focus/unfocus/alphaflash finishes.
-            if (this.unFocusBehavior.StateEntity.State == BehaviorState.IDLE_STATE && this.focusBehavior.StateEntity.State == BehaviorState.IDLE_STATE && this.menuHighlightEvent.StateEntity.State == BehaviorState.IDLE_STATE)
+            // Prevents moving before last focus/unfocus/alphaflash finishes, and on menus without
+            // background slots.
+            if (this.unFocusBehavior.StateEntity.State == BehaviorState.IDLE_STATE && this.focusBehavior.StateEntity.State == BehaviorState.IDLE_STATE && this.menuHighlightEvent.StateEntity.State == BehaviorState.IDLE_STATE && this.BehaviorDescription.BackgroundDescriptions.Count > 0)
             {
                 if (up)
                 {
@@ -454,6 +455,7 @@ namespace Integrity.AI.Menu
             ImageDescription id = (ImageDescription)cdc.WorkDescription;
             // Retargets the alpha flash at the newly focused slot's background.
             this.focusColorChangeEvent.SetNewValue = id.SetAlpha;
+            ResumeFocusFlash();
 
             // Complete the screen change event if one is set.
             if (this.BehaviorDescription.ChangeFocusEvent != null)
@@ -464,6 +466,21 @@ namespace Integrity.AI.Menu
 
         private void UnfocusComplete(IBehaviorChild child)
         {
+            ResumeFocusFlash();
+        }
+
+        /// <summary>
+        /// FocusColorChangeComplete lets the flash lapse while a focus or unfocus animation runs,
+        /// so the end of each starts it again unless a step is already under way. The first
+        /// focus's end starts it.
+        /// </summary>
+        private void ResumeFocusFlash()
+        {
+            if (this.focusColorChangeEvent.StateEntity.State == WorkState.IDLE_STATE)
+            {
+                this.focusColorChangeEvent.GameTime = ScreenManager.Instance.UpdateTime.TotalGameTime;
+                this.focusColorChangeEvent.AddToQueue();
+            }
         }
 
         /// <summary>
@@ -520,7 +537,8 @@ namespace Integrity.AI.Menu
 
         /// <summary>
         /// Drives the endless focus flash by swapping Start and End values each time a leg
-        /// finishes; it only runs while no focus, unfocus or highlight animation is busy.
+        /// finishes; it only runs while no focus, unfocus or highlight animation is busy, and
+        /// ResumeFocusFlash starts it again once they end.
         /// </summary>
         private void FocusColorChangeComplete(IBehaviorChild child)
         {
