@@ -108,17 +108,17 @@ namespace Integrity.Component
             // The effect needs its own batch, because the shared batch began with no effect.
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, effect);
 
-            // Draw our regular texture. The spritebatch will
+            // Draw our regular texture where BoundingRec places it. The spritebatch will
             // automatically apply the shader, combining these pixel colors
             // with whatever is currently in the normal map texture sampler.
-            spriteBatch.Draw(image, Vector2.Zero, Color.White);
+            ImageNormalComponentDescription d = (ImageNormalComponentDescription)DescriptionContainer.DrawDescription;
+            spriteBatch.Draw(image, d.Position, null, Color.White, 0, Vector2.Zero, d.Scale, SpriteEffects.None, 0);
 
             // Ending here flushes the effect draw while the normal map is still bound to texture
             // slot 1.
             spriteBatch.End();
-            // Begins again with different settings from the parent's plain Begin, so children
-            // drawn after this one use immediate mode and non-premultiplied blending.
-            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
+            // Begins again with the parent's plain settings for the children drawn after this one.
+            spriteBatch.Begin();
         }
 
         /// <summary>
