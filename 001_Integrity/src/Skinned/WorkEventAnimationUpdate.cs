@@ -56,9 +56,9 @@ namespace Integrity.Skinned
 
             foreach (WorkEventAnimationFrame wal in FrameEvents)
             {
-                // An event fires only when its time lies strictly between the new time and the
-                // previous one, and the new time is before the previous one.
-                if (wal.FrameTime > AnimationPlayer.CurrentTime && wal.FrameTime < PrevTime)
+                // An event fires when the animation moved forward past its time: strictly after
+                // the previous time and before the new one.
+                if (wal.FrameTime > PrevTime && wal.FrameTime < AnimationPlayer.CurrentTime)
                 {
                     wal.Execute(yield);
                     wal.Complete();
