@@ -42,7 +42,7 @@ namespace Integrity.Utils
             Vector3 nearPoint = viewport.Unproject(nearSource, camera.Projection, camera.View, Matrix.Identity);
             Vector3 farPoint = Vector3.Zero;
             CalculateFarPoint(camera, viewport, ref screenPos, distance, out farPoint);
-            Vector3 direction = nearPoint - farPoint;
+            Vector3 direction = farPoint - nearPoint;
             direction.Normalize();
             ray.Position = nearPoint;
             ray.Direction = direction;

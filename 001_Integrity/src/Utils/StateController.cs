@@ -80,7 +80,7 @@ namespace Integrity.Utils
         }
 
         /// <summary>
-        /// Removes only the first entry matching both the entity and the binding. Returns that
+        /// Removes only the first entry of that very entity matching the binding. Returns that
         /// binding, or null when no entry matches.
         /// </summary>
         public StateEntityBinding UnRegisterState(StateEntity stateEntity, StateEntityBinding binding)
@@ -92,7 +92,7 @@ namespace Integrity.Utils
             for (i = 0; i < stateInfoList.Count; ++i )
             {
                 info = stateInfoList[i];
-                if (info.se.Equals(stateEntity) && info.seb.Equals(binding))
+                if (info.se == stateEntity && info.seb.Equals(binding))
                 {
                     found = true;
                     break;

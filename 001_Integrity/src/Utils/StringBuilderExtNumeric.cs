@@ -215,6 +215,9 @@ namespace Integrity.Utils
             else
             {
                 uint places = decimal_places;
+                // Rounded to the places first, so a fraction that rounds up carries into the
+                // integer part: 1.999 with 2 places gives 2.00.
+                float_val = (float)Math.Round(float_val, (int)places, MidpointRounding.AwayFromZero);
                 // The cast truncates toward zero, so for -0.5 the integer part is 0 and the sign
                 // would be lost. The explicit '-' restores it.
                 int int_part = (int)float_val;
