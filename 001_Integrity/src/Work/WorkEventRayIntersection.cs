@@ -96,8 +96,8 @@ namespace Integrity.Work
                     {
                         // When every worker is out, a fresh batch of WORKER_COUNT is built.
                         // Workers still out are later enqueued on top of it, so the pool can grow
-                        // past WORKER_COUNT.
-                        freeWorkers = new Queue<RayIntersectionWorker>();
+                        // past WORKER_COUNT. The batch goes into the same queue, the one every
+                        // thread locks.
                         for (int i = 0; i < WORKER_COUNT; i++)
                         {
                             freeWorkers.Enqueue(new RayIntersectionWorker());

@@ -84,10 +84,10 @@ namespace Integrity.Work
             {
               // When the queue is empty a fresh batch of FACTORY_COUNT factories is built, so
               // concurrent searches never block waiting for one. Each factory preallocates
-              // CACHE_SIZE candidates and cells.
+              // CACHE_SIZE candidates and cells. The batch goes into the same queue, the one
+              // every thread locks.
               if (freeFactories.Count == 0)
               {
-                freeFactories = new Queue<PathCandidateFactory>();
                 for (int i = 0; i < FACTORY_COUNT; i++)
                   freeFactories.Enqueue(new PathCandidateFactory());
                 Initialized = true;
