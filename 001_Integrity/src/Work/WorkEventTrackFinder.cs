@@ -293,6 +293,7 @@ namespace Integrity.Work
             ClearTempCellLists();
             PathCandidateFactory.FreeFactory(pathCandidateFactory);
             pathCandidates.Clear();
+            newPathCandidates.Clear();
             base.Execute(yield);
         }
         protected virtual float GetYPos(float x, float y)
@@ -396,7 +397,7 @@ namespace Integrity.Work
         /// Repeatedly expands the cheapest candidate at index 0. The search stops when a freshly
         /// added candidate is the destination, or when the cheapest cell is farther than
         /// MAX_HOME_DISTANCE from the component. In the second case the partial route to that cell
-        /// is used.
+        /// is used. With every candidate used up there is no track, and Execute turns around.
         /// </summary>
         private void CalculateTrack(MapCell destinationCell, LibNoise.Xna.Yield yield)
         {
@@ -438,16 +439,15 @@ namespace Integrity.Work
                 AddAdjacentCell(pathCandidateZero, 0, 0, 1);
                 AddAdjacentCell(pathCandidateZero, 0, 0, -1);
                 // Removed only after expansion. New candidates were inserted in sorted order and
-                // may have landed at index 0, in which case this removes one of them instead of
-                // pathCandidateZero.
-                pathCandidates.RemoveAt(0);
+                // may have landed at index 0, so the expanded candidate is removed by reference.
+                pathCandidates.Remove(pathCandidateZero);
             }
+            throw new InvalidOperationException("No track available");
         }
 
         /// <summary>
         /// Walks back from pc and adds cell centres, with terrain height, until it reaches the
-        /// start candidate, which itself is not added. It also stops early once the track holds
-        /// more points than there are open candidates.
+        /// start candidate, which itself is not added.
         /// </summary>
         private void BuildTrack(PathCandidate pc)
         {
@@ -459,7 +459,6 @@ namespace Integrity.Work
                 position.Y = GetHeight(pc.Cell);
                 track.Add(position);
                 pc = pc.PreviousPathCandidate;
-                if (track.Count > pathCandidates.Count) return;
             }
         }
 
@@ -511,13 +510,13 @@ namespace Integrity.Work
         }
 
         /// <summary>
-        /// Binary insert keeping pathCandidates ascending by CompareTo. When the list has 0 or 1
-        /// items, mid stays 0 and pc goes at the front regardless of order.
+        /// Binary insert keeping pathCandidates ascending by CompareTo, over the insert positions 0
+        /// to Count: a candidate costlier than all goes at the end.
         /// </summary>
         private void AddToSortedList(PathCandidate pc, List<PathCandidate> pathCandidates)
         {
           bool inserted = false;
-          int low = 0, high = pathCandidates.Count - 1, mid = 0;
+          int low = 0, high = pathCandidates.Count, mid = 0;
           if (high > 0)
           {
             while (!inserted)
