@@ -46,5 +46,25 @@ namespace Integrity.Tests
             finder.Execute(() => { });
             AssertRoute(finder.Track, moved, corner);
         }
+    
+        [Fact]
+        public void AFollowerPassingAWayPointGoesOnFromItAndAnEmptyTrackStaysPut()
+        {
+            GameDriver.Run(() =>
+            {
+                GameDriver.Start();
+                double seconds = Screen.ScreenManager.Instance.UpdateTime.ElapsedGameTime.TotalSeconds;
+                Assert.True(seconds > 0);
+                // Way points run from the end of the list: first (2, 0, 0), then (2, 0, 2).
+                WorkEventTrackFollower follower = new WorkEventTrackFollower { Scale = 1, Speed = (float)(3 / seconds) };
+                follower.Track = new List<Vector3> { new Vector3(2, 0, 2), new Vector3(2, 0, 0) };
+                follower.Execute(null);                    // 3 units: 2 to the turn, 1 beyond it
+                Assert.True(Vector3.Distance(new Vector3(2, 0, 1), follower.NewWorld.Translation) < 0.1f, "at " + follower.NewWorld.Translation);
+
+                follower.Track = new List<Vector3>();
+                follower.Execute(null);
+                Assert.True(Vector3.Distance(new Vector3(2, 0, 1), follower.NewWorld.Translation) < 0.1f);
+            });
+        }
     }
 }

@@ -89,8 +89,8 @@ namespace Integrity.Work
                 previousWayPointIndex = track.Count;
                 if (track.Count == 0)
                 {
-                    // An empty track is still stored, and Execute will then fail on
-                    // track[previousWayPointIndex - 1] and on track[0].
+                    // An empty track is still stored, and Execute then leaves the object where
+                    // it is.
                     Console.WriteLine("What??");
                 }
             }
@@ -129,6 +129,13 @@ namespace Integrity.Work
 
             Vector3 point1, point2;
 
+            // With no way point (no route was found) there is nowhere to go.
+            if (track.Count == 0)
+            {
+                base.Execute(yield);
+                return;
+            }
+
             //If the elapsed time of the simulation is 0 utilize the
             //previously computed world space matrix.
             if (gameTime.ElapsedGameTime.TotalSeconds == 0)
@@ -148,15 +155,17 @@ namespace Integrity.Work
                 //Identify the new previous way point location based on how
                 //far the model can travel during this time.  Returns the
                 //remaining distance to travel.
-                float remainingDistance = IdentifyNewPreviousWayPoint(CurrentPosition, distanceToTravel);
+                Vector3 segmentStart = CurrentPosition;
+                float remainingDistance = IdentifyNewPreviousWayPoint(ref segmentStart, distanceToTravel);
 
                 //Define the points to compare, the previous way point
-                //and the current position.
+                //and the start of the segment reached.
                 point1 = GetPosition(track[previousWayPointIndex - 1]);
                 // The ref arguments are swapped on purpose: FindNewPosition measures from its
-                // first argument, so the distance is measured from the way point reached back
-                // toward the current position.
-                point2 = GetPosition(CurrentPosition);
+                // first argument, so the distance is measured from the start of the segment
+                // reached (the current position, or the last way point passed) toward the way
+                // point.
+                point2 = GetPosition(segmentStart);
 
                 //Find the new position for the model in world space.
                 FindNewPosition(ref point2, ref point1, remainingDistance);
@@ -246,11 +255,12 @@ namespace Integrity.Work
         /// design the previousWayPointIndex will always be index 1 higher than
         /// the value of the actual index of the previous way point (I know, kind of weird).
         /// </summary>
-        /// <param name="currentPosition">The current position of the entity in world space.</param>
+        /// <param name="currentPosition">The current position of the entity in world space; on
+        /// return, the start of the segment reached.</param>
         /// <param name="distanceToTravel">The distance the entity can travel in the given amount of time.</param>
         /// <returns>The new distance to travel since the previous way point was
         /// not at the remaining distance to travel distance.</returns>
-        private float IdentifyNewPreviousWayPoint(Vector3 currentPosition, float distanceToTravel)
+        private float IdentifyNewPreviousWayPoint(ref Vector3 currentPosition, float distanceToTravel)
         {
             //Compute the distance between the current position and the
             //previous way point.
@@ -332,6 +342,7 @@ namespace Integrity.Work
             }
 
             // This is the distance still to cover beyond the last way point passed.
+            currentPosition = point1;
             return remainingDistance;
         }
     }
