@@ -294,8 +294,8 @@ namespace Integrity.Work
 
         /// <summary>
         /// The main loop of a worker thread. An exception ends the thread and is saved in
-        /// ThreadException, and the request being run is marked complete so waiters are not held
-        /// forever.
+        /// ThreadException; the thread is marked idle and the request being run is marked complete
+        /// so waiters are not held forever.
         /// </summary>
         public void ThreadRun()
         {
@@ -344,6 +344,8 @@ namespace Integrity.Work
             catch (Exception e)
             {
                 ThreadException = e;
+                // Marked idle, or lower levels on this processor would wait for it for ever.
+                setThreadActivity(false);
                 if (behaviorRequest != null) { behaviorRequest.StateEntity.State = Integrity.Work.WorkState.COMPLETE_STATE; }
             }
         }
