@@ -22,10 +22,10 @@ namespace Integrity.Utils
             {
                 int vertexStride = part.VertexBuffer.VertexDeclaration.VertexStride;
                 int numVertices = part.NumVertices;
-                // Reads the whole vertex buffer as raw bytes and steps through it one vertex
-                // stride at a time.
+                // Reads the part's vertices, from its offset in the shared vertex buffer, as raw
+                // bytes and steps through them one vertex stride at a time.
                 byte[] data = new byte[vertexStride * numVertices];
-                part.VertexBuffer.GetData<byte>(data);
+                part.VertexBuffer.GetData<byte>(part.VertexOffset * vertexStride, data, 0, data.Length, 1);
                 for (int i = 0; i < data.Length; i += vertexStride)
                 {
                     // The position must be the first three floats of each vertex, at byte offsets
