@@ -65,6 +65,7 @@ namespace Integrity.Camera
         public override void RemoveChildren(IScreenService screenService)
         {
             base.RemoveChildren(screenService);
+            screenService.Services.RemoveService(typeof(ICameraFollowService));
         }
 
         /// <summary>

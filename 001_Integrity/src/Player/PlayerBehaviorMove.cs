@@ -145,6 +145,13 @@ namespace Integrity.Player
             screenService.Add(cameraFollowBehavior);
         }
 
+        public override void RemoveChildren(IScreenService screenService)
+        {
+            base.RemoveChildren(screenService);
+            // The follow camera added at the end of AddChildren leaves with the player.
+            screenService.Remove(cameraFollowBehavior);
+        }
+
         void StickMoveComplete(IBehaviorChild child)
         {
             // Stick values are read only while the batch is idle, so input that arrives while a
