@@ -21,10 +21,19 @@ namespace Integrity.Component
         }
         /// <summary>
         /// The finalizer disposes the texture, which may not be on the thread that owns the
-        /// graphics device.
+        /// graphics device, if Dispose has not.
         /// </summary>
         ~MonotoneImageComponent() 
         {
+            if (image != null)
+            {
+                image.Dispose();
+            }
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
             if (image != null)
             {
                 image.Dispose();
@@ -74,11 +83,11 @@ namespace Integrity.Component
                 Rectangle rv = Rectangle.Empty;
                 MonotoneImageDescription id = 
                     (MonotoneImageDescription)DescriptionContainer.UpdateDescription;
-                rv.X = (int)id.Position.X;
-                rv.Y = (int)id.Position.Y;
-                // The visibility test ignores Scale and Origin, unlike BoundingRec.
-                rv.Width = image.Width;
-                rv.Height = image.Height;
+                // The area drawn: the origin, scaled, sits at Position.
+                rv.X = (int)(id.Position.X - id.Origin.X * id.Scale.X);
+                rv.Y = (int)(id.Position.Y - id.Origin.Y * id.Scale.Y);
+                rv.Width = (int)(image.Width * id.Scale.X);
+                rv.Height = (int)(image.Height * id.Scale.Y);
                 return screenService.IsOnScreen(rv);
             }
             return false;
