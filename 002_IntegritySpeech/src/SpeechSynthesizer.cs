@@ -67,8 +67,8 @@ namespace IntegritySpeech
                 {
                     diph = lstDiphones[i];
                     // GetCue throws for an unknown cue name, and that throw is the only test used
-                    // here.
-                    soundBankDiphones.GetCue(diph);
+                    // here; the cue itself is not kept.
+                    soundBankDiphones.GetCue(diph).Dispose();
                 }
 
                 ret = true;

@@ -45,8 +45,9 @@ namespace IntegritySpeech
         public static void ConvertWord(string input, List<ISpeechContent> output)
         {
             // Text before the first '[' is handled first, then the reference, then the rest
-            // recursively. For "a[x]b" this gives a, ref "x", b.
-            if (input.Contains("["))
+            // recursively. For "a[x]b" this gives a, ref "x", b. A '[' with no ']' after it
+            // is plain text.
+            if (input.Contains("[") && input.IndexOf(']', input.IndexOf('[')) > 0)
             {
                 int startTag = input.IndexOf('[');
                 string before = input.Substring(0, startTag);
@@ -55,8 +56,7 @@ namespace IntegritySpeech
                     ConvertWord(before, output);
                 }
 
-                // Assumes a ']' after the '['. With none, endTag is -1 and Substring throws.
-                int endTag = input.IndexOf(']');
+                int endTag = input.IndexOf(']', startTag);
 
                 SpeechContentReference scr = new SpeechContentReference();
                 scr.ReferencePointer = input.Substring(startTag+1, endTag-startTag-1);
@@ -98,8 +98,9 @@ namespace IntegritySpeech
         {
 	        bool r = false;
 
-            SpeechContent sc = (SpeechContent)obj;
-	        if (sc.Words.Count > 0 && sc.Words.Count == Words.Count)
+            // Anything that is not a SpeechContent, a reference or null included, is not equal.
+            SpeechContent sc = obj as SpeechContent;
+	        if (sc != null && sc.Words.Count > 0 && sc.Words.Count == Words.Count)
 	        {
 		        r = true;
 		        for (int i=0; i<Words.Count;i++)

@@ -33,9 +33,11 @@ namespace IntegritySpeech
                 output.Append(" ");
             }
 
-            // Drops the trailing space. An empty input with empty output throws, because Length
-            // would go negative.
-            output.Length -= 1;
+            // Drops the trailing space, which an empty input did not add.
+            if (input.Count > 0)
+            {
+                output.Length -= 1;
+            }
         }
     }
 }

@@ -98,6 +98,11 @@ namespace Integrity.Tests
             Assert.False(parts[0].Reference);
             Assert.Equal("home", ((SpeechContentReference)parts[2]).ReferencePointer);
             Assert.Equal("b", ((SpeechContent)parts[3]).Words[0]);
+            // A bracket with no partner is plain text.
+            parts.Clear();
+            SpeechTextToContent.Convert("go a[home b]c[d", parts);
+            Assert.Equal(3, parts.Count);
+            Assert.DoesNotContain(parts, p => p.Reference);
 
             StringBuilder text = new StringBuilder();
             SpeechContent.Convert(content, text);
@@ -115,6 +120,8 @@ namespace Integrity.Tests
             Assert.Equal(a.GetHashCode(), b.GetHashCode());
             Assert.NotEqual(a, c);
             Assert.False(empty.Equals(empty));
+            Assert.False(a.Equals(new SpeechContentReference { ReferencePointer = "go" }));
+            Assert.False(a.Equals(null));
         }
     }
 }
