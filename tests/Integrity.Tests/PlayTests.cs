@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Integrity.AI.Draw3D;
 using Integrity.Camera;
 using Integrity.Cluster;
 using Integrity.Player;
@@ -130,6 +131,21 @@ namespace Integrity.Tests
                 GameDriver.Until(() => !Loaded(clusters, cx - 2, cz), 3000);
                 moveTo(start);
                 GameDriver.Until(() => Loaded(clusters, cx - 2, cz), 3000);
+            });
+        }
+
+        [Fact]
+        public void AFogTransitionMovesTheFogStartAndEndByTheirOwnAmounts()
+        {
+            GameDriver.Run(() =>
+            {
+                PlayScreen play = NewGame();
+                float start0 = play.FogStart, end0 = play.FogEnd;
+                FogTransitionBehavior fog = new FogTransitionBehavior();
+                fog.Initialize(new FogTransitionBehaviorDescription { FogStartTransition = 30, FogEndTransition = 60, Duration = TimeSpan.FromSeconds(1) });
+                play.Add(fog);
+                GameDriver.Until(() => Math.Abs(play.FogEnd - (end0 + 60)) < 0.01f, 1500);
+                Assert.Equal(start0 + 30, play.FogStart, 2);
             });
         }
 

@@ -54,9 +54,9 @@ namespace Integrity.AI.Draw3D
 			
 			//************
 			// Setup our fog variables
-			this.fogStartChange = this.description.FogEndTransition / this.increments;
-			// After all 300 steps the added total equals FogEndTransition. For 150, each step adds
-			// 0.5.
+			this.fogStartChange = this.description.FogStartTransition / this.increments;
+			// After all 300 steps the added totals equal the two transitions. For 150, each step
+			// adds 0.5.
 			this.fogEndChange = this.description.FogEndTransition / this.increments;
 		}
 		
