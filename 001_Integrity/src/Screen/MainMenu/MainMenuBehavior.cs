@@ -351,19 +351,19 @@ namespace Integrity.Screen.MainMenu
                 {
                     StorageContainer container = ScreenManager.Instance.StorageContainer;
 
-                    //Get the file container for reading the file from.
-                    Stream stream = container.OpenFile(fileName, FileMode.Open);
+                    //Get the file container for reading the file from. The stream is closed
+                    //whether or not deserialization throws.
+                    using (Stream stream = container.OpenFile(fileName, FileMode.Open))
+                    {
+                        //Serialize the new options.
+                        XmlSerializer xs = new XmlSerializer(typeof(GameDescription));
+                        // The whole GameDescription is replaced with what the file holds, not
+                        // merged with it.
+                        GameDescription gd = (GameDescription)xs.Deserialize(stream);
+                        stream.Close();
 
-                    //Serialize the new options.
-                    XmlSerializer xs = new XmlSerializer(typeof(GameDescription));
-                    // The whole GameDescription is replaced with what the file holds, not merged
-                    // with it.
-                    GameDescription gd = (GameDescription)xs.Deserialize(stream);
-                    // The stream is closed only on success; if deserialization throws, it is not
-                    // closed here.
-                    stream.Close();
-
-                    ScreenManager.Instance.GameDescription = gd;
+                        ScreenManager.Instance.GameDescription = gd;
+                    }
                 }
                 catch (Exception)
                 {
