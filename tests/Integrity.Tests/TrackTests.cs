@@ -53,8 +53,8 @@ namespace Integrity.Tests
             GameDriver.Run(() =>
             {
                 GameDriver.Start();
+                GameDriver.Until(() => Screen.ScreenManager.Instance.UpdateTime.ElapsedGameTime.TotalSeconds > 0, 10);
                 double seconds = Screen.ScreenManager.Instance.UpdateTime.ElapsedGameTime.TotalSeconds;
-                Assert.True(seconds > 0);
                 // Way points run from the end of the list: first (2, 0, 0), then (2, 0, 2).
                 WorkEventTrackFollower follower = new WorkEventTrackFollower { Scale = 1, Speed = (float)(3 / seconds) };
                 follower.Track = new List<Vector3> { new Vector3(2, 0, 2), new Vector3(2, 0, 0) };
