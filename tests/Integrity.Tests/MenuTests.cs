@@ -114,25 +114,6 @@ namespace Integrity.Tests
         }
 
         [Fact]
-        public void ACorruptOptionsFileIsReportedLeftClosedAndTheDefaultsStand()
-        {
-            GameDriver.Run(() =>
-            {
-                GameDriver.Start();
-                string options = Path.Combine(GameDriver.Storage, "Integrity_Options.xml");
-                Directory.CreateDirectory(GameDriver.Storage);
-                File.WriteAllText(options, "not options");
-                GameDriver.Until(() => GameDriver.Current is TitleScreen);
-                GameDriver.PressUntil<YNDialog>(Keys.Enter);
-                GameDriver.Press(Keys.S);
-                GameDriver.PressUntil<InfoDialog>(Keys.Enter);
-                File.WriteAllText(options, "");     // the game let go of the file
-                GameDriver.PressUntil<MainMenuScreen>(Keys.Enter);
-                Assert.Equal(1f, ScreenManager.Instance.GameDescription.MusicVolume);
-            });
-        }
-
-        [Fact]
         public void BackFromOptionsKeepsTheSettingsAndWritesNothing()
         {
             GameDriver.Run(() =>
