@@ -138,7 +138,6 @@ namespace Integrity.Screen.Dialog
                             {
                                 XmlSerializer deserializer = new XmlSerializer(typeof(GameDescription));
                                 GameDescription gd = (GameDescription)deserializer.Deserialize(stream);
-                                stream.Close();
                                 ScreenManager.Instance.GameDescription = gd;
                             }
                         }

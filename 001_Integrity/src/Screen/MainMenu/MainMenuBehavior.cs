@@ -360,7 +360,6 @@ namespace Integrity.Screen.MainMenu
                         // The whole GameDescription is replaced with what the file holds, not
                         // merged with it.
                         GameDescription gd = (GameDescription)xs.Deserialize(stream);
-                        stream.Close();
 
                         ScreenManager.Instance.GameDescription = gd;
                     }

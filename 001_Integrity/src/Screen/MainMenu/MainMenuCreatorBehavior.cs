@@ -130,7 +130,6 @@ namespace Integrity.Screen.MainMenu
                             {
                                 XmlSerializer deserializer = new XmlSerializer(typeof(GameDescription));
                                 GameDescription gd = (GameDescription)deserializer.Deserialize(myFileStream);
-                                myFileStream.Close();
                                 // Replaces the defaults set in Update, so later names such as the
                                 // autosave file come from the loaded options.
                                 ScreenManager.Instance.GameDescription = gd;

@@ -847,7 +847,6 @@ namespace Integrity.Screen.Options
                         {
                             XmlSerializer serializer = new XmlSerializer(typeof(GameDescription));
                             serializer.Serialize(stream, gd);
-                            stream.Close();
                         }
                     }
                     catch (Exception)
@@ -915,9 +914,7 @@ namespace Integrity.Screen.Options
                         {
                             XmlSerializer serializer = new XmlSerializer(typeof(GameDescription));
                             serializer.Serialize(stream, ScreenManager.Instance.GameDescription);
-                            stream.Close();
                         }
-                        container.Dispose();
                     }
                 }
                 catch (Exception)
