@@ -243,13 +243,13 @@ namespace Integrity.Noise
             if (nt != null)
             {
                 nt.DecrementReferenceCount();
-            }
-            if (nt != null && nt.ReferenceCount == 0)
-            {
-                nt.Texture.Dispose();
-                nt.Texture = null;
-                textures.Remove(id);
-                noisePlanars.Remove(id);
+                if (nt.ReferenceCount == 0)
+                {
+                    nt.Texture.Dispose();
+                    nt.Texture = null;
+                    textures.Remove(id);
+                    noisePlanars.Remove(id);
+                }
             }
             if (textureNotifiers.ContainsKey(id))
             {
@@ -326,16 +326,16 @@ namespace Integrity.Noise
             if (nt.TerrainData != null)
             {
                 nt.DecrementReferenceCount();
-            }
-            if (nt.TerrainData != null && nt.ReferenceCount == 0)
-            {
-                terrainDataFactory.Free(nt.TerrainData);
-                nt.TerrainData = null;
-                terrainDictionaryFactory.Free(nps);
-                terrainData.Remove(id.NoiseId);
-                terrainFactory.Free(noisePlanars[id.NoiseId]);
-                noiseTerrainFactory.Free(nt);
-                noisePlanars.Remove(id.NoiseId);
+                if (nt.ReferenceCount == 0)
+                {
+                    terrainDataFactory.Free(nt.TerrainData);
+                    nt.TerrainData = null;
+                    terrainDictionaryFactory.Free(nps);
+                    terrainData.Remove(id.NoiseId);
+                    terrainFactory.Free(noisePlanars[id.NoiseId]);
+                    noiseTerrainFactory.Free(nt);
+                    noisePlanars.Remove(id.NoiseId);
+                }
             }
             if (terrainNotifiers.ContainsKey(id))
             {
