@@ -65,14 +65,20 @@ namespace Integrity.Tests
             if (ScreenManager.Instance != null) ScreenManager.Instance.Dispose();
             Environment.SetEnvironmentVariable("INTEGRITY_STORAGE_ROOT", storage);
             Storage = Path.Combine(storage, "Integrity");
-            object gamers = typeof(SignedInGamerCollection).GetField("gamers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gamer.SignedInGamers);
-            ((System.Collections.IDictionary)gamers).Clear();
+            ClearSignedInGamers();
             Guide.SimulateTrialMode = true;
             EachFrame = null;
             game = new IntegrityGame();
             keys.Clear();
             Frame();
             return game;
+        }
+
+        /// <summary>Nobody is signed in any more, without the sign-out the stand-in would announce.</summary>
+        public static void ClearSignedInGamers()
+        {
+            object gamers = typeof(SignedInGamerCollection).GetField("gamers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gamer.SignedInGamers);
+            ((System.Collections.IDictionary)gamers).Clear();
         }
 
         /// <summary>Called after every frame the driver runs (Start clears it).</summary>

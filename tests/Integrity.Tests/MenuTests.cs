@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Integrity.Component;
 using Integrity.Screen;
 using Integrity.Screen.Credits;
@@ -227,8 +226,7 @@ namespace Integrity.Tests
             {
                 GameDriver.Start();
                 MainMenuScreen menu = GameDriver.ToMainMenu(signIn: true);
-                object gamers = typeof(SignedInGamerCollection).GetField("gamers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gamer.SignedInGamers);
-                ((System.Collections.IDictionary)gamers).Clear();
+                GameDriver.ClearSignedInGamers();
                 GameDriver.Press(Keys.S);
                 GameDriver.Press(Keys.Enter);
                 GameDriver.Until(() => GameDriver.Current is MainMenuScreen && GameDriver.Current != menu);
