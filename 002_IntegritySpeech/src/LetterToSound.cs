@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime;
 
 namespace IntegritySpeech
 {
@@ -21,8 +20,8 @@ namespace IntegritySpeech
         /// </summary>
         static LetterToSound()
         {
-            string ip = Path.Combine(Utterance.GetAppPath(), "IntegritySpeechContent", "cmulex_lts.txt");
-            FileStream fs = new FileStream(ip, FileMode.Open, FileAccess.Read);
+            string path = Path.Combine(Utterance.GetAppPath(), "IntegritySpeechContent", "cmulex_lts.txt");
+            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
             string fileData = sr.ReadToEnd();
             sr.Close();
@@ -94,19 +93,18 @@ namespace IntegritySpeech
         {
             // Padding of four characters on each side keeps the window in range. For "cat" this
             // gives "000#cat#000", and the loop runs i = 4..6, visiting only c, a and t.
-            string word2 = "000#" + word.ToLower().Trim() + "#000";
+            string paddedWord = "000#" + word.ToLower().Trim() + "#000";
 
-            const int ws = windowSize;
             string p = string.Empty;
 
-            for (int i = ws; i < word2.Length - ws; i++)
+            for (int i = windowSize; i < paddedWord.Length - windowSize; i++)
             {
-                char c = word2[i];
+                char c = paddedWord[i];
                 // The window holds the 4 characters before and the 4 after, excluding the current
                 // one, so DecisionIndex ranges over 0..7.
-                string debug = word2.Substring(i - 4, 4);
-                string after = word2.Substring(i + 1, 4);
-                string window = debug + after;
+                string before = paddedWord.Substring(i - windowSize, windowSize);
+                string after = paddedWord.Substring(i + 1, windowSize);
+                string window = before + after;
 
                 int charIndex = 0;
                 try
