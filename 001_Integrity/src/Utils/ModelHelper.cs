@@ -13,11 +13,11 @@ namespace Integrity.Utils
         /// </summary>
         public static BoundingBox CalcBB(ModelMesh mesh, Matrix[] bones)
         {
-            Matrix matrix = bones[mesh.ParentBone.Index];
+            Matrix transform = bones[mesh.ParentBone.Index];
             // Min and max start at the opposite extremes; a mesh without vertices returns an
             // inverted box with min at float.MaxValue and max at float.MinValue.
-            Vector3 vector = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-            Vector3 vector2 = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+            Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
             foreach (ModelMeshPart part in mesh.MeshParts)
             {
                 int vertexStride = part.VertexBuffer.VertexDeclaration.VertexStride;
@@ -30,38 +30,38 @@ namespace Integrity.Utils
                 {
                     // The position must be the first three floats of each vertex, at byte offsets
                     // 0, 4 and 8.
-                    float num5 = BitConverter.ToSingle(data, i);
-                    float num6 = BitConverter.ToSingle(data, i + 4);
-                    float num7 = BitConverter.ToSingle(data, i + 8);
-                    Vector3 position = new Vector3(num5, num6, num7);
-                    Vector3 vector4 = Vector3.Transform(position, matrix);
-                    if (vector4.X < vector2.X)
+                    float x = BitConverter.ToSingle(data, i);
+                    float y = BitConverter.ToSingle(data, i + 4);
+                    float z = BitConverter.ToSingle(data, i + 8);
+                    Vector3 position = new Vector3(x, y, z);
+                    Vector3 transformed = Vector3.Transform(position, transform);
+                    if (transformed.X < min.X)
                     {
-                        vector2.X = vector4.X;
+                        min.X = transformed.X;
                     }
-                    if (vector4.X > vector.X)
+                    if (transformed.X > max.X)
                     {
-                        vector.X = vector4.X;
+                        max.X = transformed.X;
                     }
-                    if (vector4.Y < vector2.Y)
+                    if (transformed.Y < min.Y)
                     {
-                        vector2.Y = vector4.Y;
+                        min.Y = transformed.Y;
                     }
-                    if (vector4.Y > vector.Y)
+                    if (transformed.Y > max.Y)
                     {
-                        vector.Y = vector4.Y;
+                        max.Y = transformed.Y;
                     }
-                    if (vector4.Z < vector2.Z)
+                    if (transformed.Z < min.Z)
                     {
-                        vector2.Z = vector4.Z;
+                        min.Z = transformed.Z;
                     }
-                    if (vector4.Z > vector.Z)
+                    if (transformed.Z > max.Z)
                     {
-                        vector.Z = vector4.Z;
+                        max.Z = transformed.Z;
                     }
                 }
             }
-            return new BoundingBox(vector2, vector);
+            return new BoundingBox(min, max);
         }
 
         /// <summary>
