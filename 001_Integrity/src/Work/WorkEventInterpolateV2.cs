@@ -3,7 +3,6 @@ namespace Integrity.Work
     using LibNoise.Xna;
     using Microsoft.Xna.Framework;
     using System;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Sets a Vector2 by linear interpolation between StartValue and EndValue at GameTime.
@@ -19,26 +18,26 @@ namespace Integrity.Work
 
         public override void Execute(Yield yield)
         {
-            float totalSeconds = (float) this.GameTime.TotalSeconds;
-            float num2 = (float) this.StartTime.TotalSeconds;
-            float num3 = (float) this.Duration.TotalSeconds;
-            float num4 = totalSeconds - num2;
+            float gameTime = (float) this.GameTime.TotalSeconds;
+            float startTime = (float) this.StartTime.TotalSeconds;
+            float duration = (float) this.Duration.TotalSeconds;
+            float elapsedTime = gameTime - startTime;
             // The progress works out to (GameTime - StartTime) / Duration; for example 0.5 s into
             // a 2 s duration gives 0.25. It is only clamped at the top, so a GameTime before
             // StartTime gives a negative value, and a zero Duration gives NaN or infinity.
-            float num5 = 1f - ((num3 - num4) / num3);
-            if (num5 > 1f)
+            float percentComplete = 1f - ((duration - elapsedTime) / duration);
+            if (percentComplete > 1f)
             {
-                num5 = 1f;
+                percentComplete = 1f;
             }
-            Vector2 zero = Vector2.Zero;
-            float num6 = this.EndValue.X - this.StartValue.X;
-            num6 *= num5;
-            zero.X = this.StartValue.X + num6;
-            float num7 = this.EndValue.Y - this.StartValue.Y;
-            num7 *= num5;
-            zero.Y = this.StartValue.Y + num7;
-            this.SetNewValue(ref zero);
+            Vector2 newValue = Vector2.Zero;
+            float x = this.EndValue.X - this.StartValue.X;
+            x *= percentComplete;
+            newValue.X = this.StartValue.X + x;
+            float y = this.EndValue.Y - this.StartValue.Y;
+            y *= percentComplete;
+            newValue.Y = this.StartValue.Y + y;
+            this.SetNewValue(ref newValue);
             base.Execute(yield);
         }
     }
