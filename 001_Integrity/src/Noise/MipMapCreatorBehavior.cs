@@ -5,7 +5,6 @@ namespace Integrity.Noise
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// One-shot behavior that renders a texture through a draw component, stores the render target

@@ -5,7 +5,6 @@ namespace Integrity.Noise
     using Integrity.Utils;
     using Integrity.Work;
     using Microsoft.Xna.Framework.Content;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// One-shot behavior that builds a planar noise on the lowest-priority work queue, hands it to

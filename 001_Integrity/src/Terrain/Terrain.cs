@@ -6,7 +6,6 @@ namespace Integrity.Terrain
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using System;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Draws a terrain mesh textured with four maps (sand, grass, rock, snow), with lighting and

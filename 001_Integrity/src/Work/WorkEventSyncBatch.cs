@@ -3,7 +3,6 @@ namespace Integrity.Work
     using LibNoise.Xna;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.GamerServices;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// A batch that runs all its events in one Execute; when SyncOnExecute is set they are also

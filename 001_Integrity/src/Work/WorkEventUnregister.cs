@@ -3,7 +3,6 @@ namespace Integrity.Work
     using Integrity.GameMap;
     using LibNoise.Xna;
     using Microsoft.Xna.Framework;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Refreshes the component's world bounding sphere before removing it from the map, so the map

@@ -3,7 +3,6 @@ namespace Integrity.AI.Menu
     using Integrity.Component;
     using Microsoft.Xna.Framework;
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Layout and colours of a menu list; the default draw order is 1000 and the default font is

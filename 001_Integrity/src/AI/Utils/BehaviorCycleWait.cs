@@ -1,7 +1,6 @@
 namespace Integrity.AI.Utils
 {
     using Integrity.Screen;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Completes after the number of updates set in the description's CycleCount; a count of 0 or 1

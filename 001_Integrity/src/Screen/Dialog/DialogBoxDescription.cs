@@ -1,7 +1,6 @@
 namespace Integrity.Screen.Dialog
 {
     using Microsoft.Xna.Framework;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Settings shared by all dialog boxes: the screen to go back to and whether opening plays a

@@ -1,7 +1,6 @@
 namespace Integrity.Screen.Dialog
 {
     using Microsoft.Xna.Framework;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Settings for a single-message dialog; OkString is the label of the confirm hint and defaults

@@ -6,7 +6,6 @@ namespace Integrity.Screen.MainMenu
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Graphics;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Carries no settings of its own; the cast in Copy only checks that the source is a

@@ -7,7 +7,6 @@ namespace Integrity.Screen.Pause
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Graphics;
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
     using System.Text;
 
     /// <summary>

@@ -1,7 +1,6 @@
 namespace Integrity.Screen.Title
 {
     using Microsoft.Xna.Framework;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Names of the background and title images for the title screen.

@@ -5,7 +5,6 @@ namespace Integrity.Screen.TrialOver
     using Integrity.Screen;
     using Integrity.Screen.Transition;
     using Microsoft.Xna.Framework;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Settings for the trial-over screen: the images for the A and B button hints and the screen
