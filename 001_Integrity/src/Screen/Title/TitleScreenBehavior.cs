@@ -77,38 +77,32 @@ namespace Integrity.Screen.Title
                 try
                 {
 
-                    var gamerState =
-                        GamePad.GetState((PlayerIndex)0);
-                    if(gamerState.Buttons.Start == ButtonState.Pressed || Keyboard.GetState().IsKeyDown( Keys.Enter))
+                    if(GamePad.GetState(PlayerIndex.One).Buttons.Start == ButtonState.Pressed || Keyboard.GetState().IsKeyDown( Keys.Enter))
                     {
                         // The primary player is set before StartButtonPress so the sign-in check
                         // later uses the controller that pressed Start.
-                        ScreenManager.Instance.PrimaryPlayerIndex = (PlayerIndex)0;
+                        ScreenManager.Instance.PrimaryPlayerIndex = PlayerIndex.One;
                         StartButtonPress(null);
                     }
                     else
                     {
-                        var gamerState1 =
-                            GamePad.GetState((PlayerIndex)1);
-                        if (gamerState1.Buttons.Start == ButtonState.Pressed)
+                        if (GamePad.GetState(PlayerIndex.Two).Buttons.Start == ButtonState.Pressed)
                         {
-                            ScreenManager.Instance.PrimaryPlayerIndex = (PlayerIndex)1;
+                            ScreenManager.Instance.PrimaryPlayerIndex = PlayerIndex.Two;
                             StartButtonPress(null);
                         }
                         else
                         {
-                            var gamerState2 =
-                                GamePad.GetState((PlayerIndex)2);
-                            if (gamerState2.Buttons.Start == ButtonState.Pressed)
+                            if (GamePad.GetState(PlayerIndex.Three).Buttons.Start == ButtonState.Pressed)
                             {
-                                ScreenManager.Instance.PrimaryPlayerIndex = (PlayerIndex)2;
+                                ScreenManager.Instance.PrimaryPlayerIndex = PlayerIndex.Three;
                                 StartButtonPress(null);
                             }
                             else
                             {
-                                if (GamePad.GetState((PlayerIndex)3).Buttons.Start == ButtonState.Pressed)
+                                if (GamePad.GetState(PlayerIndex.Four).Buttons.Start == ButtonState.Pressed)
                                 {
-                                    ScreenManager.Instance.PrimaryPlayerIndex = (PlayerIndex)3;
+                                    ScreenManager.Instance.PrimaryPlayerIndex = PlayerIndex.Four;
                                     StartButtonPress(null);
                                 }
                                 else
