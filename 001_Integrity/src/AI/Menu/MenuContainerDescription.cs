@@ -12,7 +12,7 @@ namespace Integrity.AI.Menu
     {
         public Vector2 Position;
         public List<string> MenuNames;
-        public int DrawOrder = 0x3e8;
+        public int DrawOrder = 1000;
         public Color BackgroundUnfocusColor;
         public Color TextUnfocusColor;
         public string FontName = "Fonts/Font14";
@@ -22,7 +22,7 @@ namespace Integrity.AI.Menu
             this.MenuNames = new List<string>();
             // Unfocused backgrounds are a brown at alpha 200, and unfocused text is a dark grey at
             // alpha 100.
-            this.BackgroundUnfocusColor = new Color(0x72, 0x56, 0x38);
+            this.BackgroundUnfocusColor = new Color(114, 86, 56);
             this.BackgroundUnfocusColor.A = 200;
             this.TextUnfocusColor = new Color(50, 50, 50);
             this.TextUnfocusColor.A = 100;

@@ -27,7 +27,7 @@ namespace Integrity.AI.Utils
             base.RemoveChildren(screenService);
             // int.MinValue marks the wait as inactive, so a stray Update counts from far below any
             // CycleCount instead of completing right away.
-            this.cycleCount = -2147483648;
+            this.cycleCount = int.MinValue;
             base.UpdateFlag = false;
         }
 
@@ -40,7 +40,7 @@ namespace Integrity.AI.Utils
                 base.Complete();
                 // Reset to the inactive value after completing, so the behavior only fires again
                 // after it is re-added.
-                this.cycleCount = -2147483648;
+                this.cycleCount = int.MinValue;
             }
             else
             {
