@@ -115,7 +115,7 @@ namespace Integrity.GameMap
         for (int i = 0; i < this.registeredComponents.Count; i++)
         {
           MapComponent registered = this.registeredComponents[i];
-          if ((object)registered != (object)gmc)
+          if (registered != gmc)
           {
             if (!registered.IsAcceptableCellCompanion(this, gmc))
             {

@@ -107,7 +107,7 @@ namespace Integrity.ParticleSystem
         /// </summary>
         public void AddParticle(Vector3 pos, Vector3 vel)
         {
-            Particle p = (Particle)factory.New();
+            Particle p = factory.New();
             p.Position = pos;
             p.Velocity = vel;
 

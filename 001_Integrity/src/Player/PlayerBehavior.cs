@@ -82,7 +82,7 @@ namespace Integrity.Player
         {
             // This is the description created in Initialize; reading it before Initialize throws
             // on the cast or yields null.
-            get { return (MapComponentDescription)((PlayerBehaviorMoveDescription)moveBehavior.Description).ModelDescription; }
+            get { return ((PlayerBehaviorMoveDescription)moveBehavior.Description).ModelDescription; }
         }
 
         public WorkEventBatch TransformBatch

@@ -102,7 +102,7 @@ namespace Integrity.Screen
         private void UpdateAmbientColor()
         {
             // Gama divided by 10 gives a grey level, so the default of 1 yields (0.1, 0.1, 0.1).
-            float greyScale = (float)Gama;
+            float greyScale = Gama;
             greyScale /= 10f;
             ambientColor = new Vector3(greyScale, greyScale, greyScale);
         }

@@ -110,10 +110,10 @@ namespace Integrity.Screen
             update.DrawBatch = batch;
 
             //Init Screen Area
-            screenRec.X = (int)Game.GraphicsDevice.Viewport.X;
-            screenRec.Y = (int)Game.GraphicsDevice.Viewport.Y;
-            screenRec.Width = (int)Game.GraphicsDevice.Viewport.Width;
-            screenRec.Height = (int)Game.GraphicsDevice.Viewport.Height;
+            screenRec.X = Game.GraphicsDevice.Viewport.X;
+            screenRec.Y = Game.GraphicsDevice.Viewport.Y;
+            screenRec.Width = Game.GraphicsDevice.Viewport.Width;
+            screenRec.Height = Game.GraphicsDevice.Viewport.Height;
 
             //Add game-specific screen services
             services = new GameServiceContainer();

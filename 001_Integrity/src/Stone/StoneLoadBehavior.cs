@@ -84,7 +84,7 @@ namespace Integrity.Stone
             rand3.Y = 0;
             // Height is sampled in cluster-local coordinates with Z flipped. Example: ClusterSize
             // 32 and randomZ 10 samples z=21.
-            rand3.Z = ((float)(description.ClusterSize - 1) - randomZ);
+            rand3.Z = ((description.ClusterSize - 1) - randomZ);
             float randomY = description.Terrain.TerrainHeightMap.GetHeight(rand3);
             randomX += minX;
             randomZ += minZ;

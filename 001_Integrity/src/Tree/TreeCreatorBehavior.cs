@@ -53,7 +53,7 @@ namespace Integrity.Tree
 
         private void TreeCreatorComplete(IBehaviorChild child)
         {
-          ScreenManager.Instance.GlobalScreen.Remove((Behavior)this);
+          ScreenManager.Instance.GlobalScreen.Remove(this);
           TreeContentManager.Instance.SetTree(this.description.ProfileName, this.treeCreatorEvent.Tree, this);
         }
     }

@@ -25,7 +25,7 @@ namespace Integrity.Utils {
         #region Equals Methods
         public override int GetHashCode() {
             // The hash is the state byte, 0 to 255, consistent with Equals.
-            return (int)State;
+            return State;
         }
         /// <summary>
         /// obj must be a non-null StateEntity.

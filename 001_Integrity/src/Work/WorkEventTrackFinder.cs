@@ -333,7 +333,7 @@ namespace Integrity.Work
           // bounding sphere's enclosing cube.
           bb.Min.X = toCell.X + 0.5f - w * 0.5f;
           bb.Max.X = bb.Min.X + w;
-          bb.Min.Y = (float)GetYPos(toCell.X, toCell.Z);
+          bb.Min.Y = GetYPos(toCell.X, toCell.Z);
           bb.Max.Y = bb.Min.Y + h;
           bb.Min.Z = toCell.Z + 0.5f - d * 0.5f;
           bb.Max.Z = bb.Min.Z + d;

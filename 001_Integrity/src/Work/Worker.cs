@@ -167,7 +167,7 @@ namespace Integrity.Work
                 {
                     if (requestList.Count > 0)
                     {
-                        WorkEvent behaviorRequest = (WorkEvent)requestList.Dequeue();
+                        WorkEvent behaviorRequest = requestList.Dequeue();
                         behaviorRequest.StateEntity.State = WorkState.PROCESSING_STATE;
 
                         return behaviorRequest;

@@ -47,7 +47,7 @@ namespace Integrity.AI.Draw3D
 			base.Initialize(bd);
 			//**********
 			// Setup how long we sleep for.
-			double sleepTime = this.description.Duration.TotalSeconds/(double)this.increments;
+			double sleepTime = this.description.Duration.TotalSeconds/this.increments;
 			// A 6 second Duration gives 6 / 300 = 0.02 seconds between steps.
 			this.sleepEvent.SleepTime = sleepTime;
 			

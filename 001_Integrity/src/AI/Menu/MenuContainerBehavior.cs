@@ -105,7 +105,7 @@ namespace Integrity.AI.Menu
             menuHighlightEvent = new WorkEventInterpolate();
             menuHighlightEvent.Parent = this;
             // 200 ms highlight sweep of the effect parameter from -1 to 1 on select.
-            menuHighlightEvent.Duration = new TimeSpan((long)(TimeSpan.TicksPerMillisecond * 200));
+            menuHighlightEvent.Duration = new TimeSpan(TimeSpan.TicksPerMillisecond * 200);
             menuHighlightEvent.AddToWorkQueueMethod = Worker.AddNormal;
             menuHighlightEvent.StartValue = -1;
             menuHighlightEvent.EndValue = 1f;
@@ -116,7 +116,7 @@ namespace Integrity.AI.Menu
             focusColorChangeEvent.Parent = this;
             // Focus flash fades alpha from Orange's alpha (255) down by 100 to 155 over 2 seconds,
             // then FocusColorChangeComplete bounces it back up to 255.
-            focusColorChangeEvent.Duration = new TimeSpan((long)(TimeSpan.TicksPerMillisecond * 2000));
+            focusColorChangeEvent.Duration = new TimeSpan(TimeSpan.TicksPerMillisecond * 2000);
             focusColorChangeEvent.AddToWorkQueueMethod = Worker.AddNormal;
             focusColorChangeEvent.StartValue = Color.Orange.A;
             focusColorChangeEvent.EndValue = focusColorChangeEvent.StartValue-100;

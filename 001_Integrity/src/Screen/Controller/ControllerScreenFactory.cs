@@ -28,7 +28,7 @@ namespace Integrity.Screen.Controller
             csbd.NextScreen = "Pause";
             ControllerScreenBehavior csb1 = new ControllerScreenBehavior();
             csb1.Initialize(csbd);
-            screen.Add((Behavior)csb1);
+            screen.Add(csb1);
             return screen;
         }
     }
