@@ -29,8 +29,7 @@ namespace Integrity.Noise
 
         private void CreateNoiseComplete(IBehaviorChild child)
         {
-            NoiseContentManager instance = NoiseContentManager.Instance;
-            instance.SetNoise(this.description.NoiseId, this.createNoiseEvent.Noise, this);
+            NoiseContentManager.Instance.SetNoise(this.description.NoiseId, this.createNoiseEvent.Noise, this);
             // Removes itself once the result is stored, so every instance produces its noise only
             // once.
             ScreenManager.Instance.GlobalScreen.Remove(this);

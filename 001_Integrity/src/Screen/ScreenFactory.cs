@@ -14,8 +14,7 @@ namespace Integrity.Screen
 
         public Screen CreateScreen()
         {
-            Screen screen = this.ConstructScreen();
-            return screen;
+            return this.ConstructScreen();
         }
     }
 }

@@ -72,7 +72,6 @@ namespace Integrity.AI.Menu
             buttonInEvent.Duration = this.ButtonPressBehaviorDescription.ButtonScaleDuration;
             buttonHighlightEvent.Duration = this.ButtonPressBehaviorDescription.ButtonHighlightDuration;
 
-            IAudioEngineService audio = ScreenManager.Instance.AudioEngineService;
             soundPlayEvent.SoundBankName=ScreenManager.Instance.FoundationSoundBankName;
             soundPlayEvent.SoundName = this.ButtonPressBehaviorDescription.SoundName;
 

@@ -188,7 +188,6 @@ namespace Integrity.AI.Menu
                 this.focusColorChangeEvent.SetNewValue = id2.SetAlpha;
 
                 // Init sounds.
-                IAudioEngineService audio = ScreenManager.Instance.AudioEngineService;
                 soundPlayEvent.SoundBankName = ScreenManager.Instance.FoundationSoundBankName;
                 selectSoundEvent.SoundBankName = ScreenManager.Instance.FoundationSoundBankName;
             }
