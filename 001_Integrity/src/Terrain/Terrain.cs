@@ -46,7 +46,7 @@ namespace Integrity.Terrain
             base.Draw(technique);
             GraphicsDevice graphicsDevice = base.Game.GraphicsDevice;
             TerrainDescription drawDescription = (TerrainDescription) base.DescriptionContainer.DrawDescription;
-            CameraComponentDescription drawDescription2 = base.cameraService.DrawDescription;
+            CameraComponentDescription cameraDescription = base.cameraService.DrawDescription;
             // Drawing after the buffers have been disposed throws ObjectDisposedException; it is
             // caught, so that frame's terrain is simply skipped.
             try
@@ -55,8 +55,8 @@ namespace Integrity.Terrain
                 // must exist in the effect, or the lookup fails.
                 this.effect.CurrentTechnique = this.effect.Techniques[technique];
                 this.effect.Parameters["World"].SetValue(drawDescription.World);
-                this.effect.Parameters["View"].SetValue(drawDescription2.View);
-                this.effect.Parameters["Projection"].SetValue(drawDescription2.Projection);
+                this.effect.Parameters["View"].SetValue(cameraDescription.View);
+                this.effect.Parameters["Projection"].SetValue(cameraDescription.Projection);
                 this.effect.Parameters["LightDirection"].SetValue(base.playScreenService.LightDirection);
                 this.effect.Parameters["LightColor"].SetValue(base.playScreenService.LightColor);
                 this.effect.Parameters["AmbientColor"].SetValue(ScreenManager.Instance.GameDescription.AmbientColor);
@@ -67,7 +67,7 @@ namespace Integrity.Terrain
                 this.effect.Parameters["FogStart"].SetValue(base.playScreenService.FogStart);
                 this.effect.Parameters["FogEnd"].SetValue(base.playScreenService.FogEnd);
                 this.effect.Parameters["FogColor"].SetValue(base.playScreenService.FogColor);
-                this.effect.Parameters["EyePosition"].SetValue(drawDescription2.Position);
+                this.effect.Parameters["EyePosition"].SetValue(cameraDescription.Position);
                 TerrainData terrainData = drawDescription.TerrainData;
                 foreach (EffectPass pass in this.effect.CurrentTechnique.Passes)
                 {

@@ -17,8 +17,8 @@ namespace Integrity.Work
         {
             for (int i = 0; i < base.batchedRequests.Count; i++)
             {
-                WorkEvent event2 = base.batchedRequests[i];
-                event2.Execute(yield);
+                WorkEvent workEvent = base.batchedRequests[i];
+                workEvent.Execute(yield);
             }
             if (this.SyncOnExecute)
             {
@@ -34,8 +34,8 @@ namespace Integrity.Work
         {
             for (int i = 0; i < base.batchedRequests.Count; i++)
             {
-                WorkEvent event2 = base.batchedRequests[i];
-                event2.Complete();
+                WorkEvent workEvent = base.batchedRequests[i];
+                workEvent.Complete();
             }
         }
     }

@@ -20,21 +20,21 @@ namespace Integrity.Screen.Dialog
 
         protected override Screen ConstructScreen()
         {
-            DialogBoxDescription ddescription = new DialogBoxDescription();
-            ddescription.PrevScreen = PrevScreen;
-            ddescription.PlayPopupSound = false;            
-            DialogBox mainMenu = new DialogBox();            
+            DialogBoxDescription dialogDescription = new DialogBoxDescription();
+            dialogDescription.PrevScreen = PrevScreen;
+            dialogDescription.PlayPopupSound = false;            
+            DialogBox dialogBox = new DialogBox();            
             // The dialog becomes the screen manager's next update screen before it is initialized
             // or given its behavior.
-            ScreenManager.Instance.NextUpdateScreen = mainMenu;
-            mainMenu.Initialize(ddescription);            
+            ScreenManager.Instance.NextUpdateScreen = dialogBox;
+            dialogBox.Initialize(dialogDescription);            
             StorageSelectorBehaviorDescription description = new StorageSelectorBehaviorDescription();
             description.NextScreen = NextScreen;
             description.PrevScreen = PrevScreen;
             StorageSelectorBehavior selectorBehavior = new StorageSelectorBehavior();
             selectorBehavior.Initialize(description);
-            mainMenu.Add(selectorBehavior);
-            return mainMenu;
+            dialogBox.Add(selectorBehavior);
+            return dialogBox;
         }
     }
 }

@@ -85,14 +85,14 @@ namespace Integrity.Screen.Transition
         private void ColorChange(IBehaviorChild child)
         {
             Integrity.Component.ComponentDescriptionContainer cdc = this.image.DescriptionContainer;
-            DrawComponent2DDescription dcd2 = (DrawComponent2DDescription)cdc.WorkDescription;
+            DrawComponent2DDescription workDescription = (DrawComponent2DDescription)cdc.WorkDescription;
             // The fade is not finished yet, so copy the current alpha across, mark the change and
             // queue the next step.
-            if (dcd2.Color.A != (Byte) this.colorEvent.EndValue)
+            if (workDescription.Color.A != (Byte) this.colorEvent.EndValue)
             {
 
-                MonotoneImageDescription dcd = (MonotoneImageDescription)cdc.UpdateDescription;
-                dcd.Color.A = dcd2.Color.A;
+                MonotoneImageDescription updateDescription = (MonotoneImageDescription)cdc.UpdateDescription;
+                updateDescription.Color.A = workDescription.Color.A;
                 cdc.UpdateChange = true;
                 this.colorEvent.GameTime = ScreenManager.Instance.UpdateTime.TotalGameTime;
                 this.colorEvent.AddToQueue();
