@@ -59,7 +59,6 @@ namespace Integrity.Tree
         public override void Draw(string technique)
         {
             base.Draw(technique);
-            GraphicsDevice graphicsDeviceDescription = this.Game.GraphicsDevice;
             Effect effect = drawDescription.Tree.TrunkEffect;
             // The technique name must exist in the trunk effect, or the lookup fails.
             effect.CurrentTechnique = effect.Techniques[technique];
