@@ -17,12 +17,11 @@ namespace Integrity.Cluster {
         private GetLoadCount getStoneLoadCount;
 
         /// <summary>
-        /// terrainBase1 is 32/4096 and terrainBase2 is 31/4096. Each tile spans 32 steps in noise
-        /// space but advances only 31, matching the 32-vertex tiles placed 31 world units apart, so
-        /// neighbouring tiles share an edge column.
+        /// Each tile spans 32 steps in noise space but advances only 31, matching the 32-vertex
+        /// tiles placed 31 world units apart, so neighbouring tiles share an edge column.
         /// </summary>
-        private double terrainBase1 = 0.0078125;
-        private double terrainBase2 = 0.007568359375;
+        private double terrainBase1 = 32.0 / 4096;
+        private double terrainBase2 = 31.0 / 4096;
 
         private ClusterBehaviorLoadDescription cbd = new ClusterBehaviorLoadDescription();
         

@@ -97,9 +97,9 @@ namespace Integrity.Screen
         /// These are frame lengths in milliseconds (1000 / rate), not rates. For example, 60 Hz
         /// gives 16.67 ms.
         /// </summary>
-        public static double REFRESH_RATE_60 = 16.666666666666668;
-        public static double REFRESH_RATE_30 = 33.333333333333336;
-        public static double REFRESH_RATE_15 = 66.66666666666667;
+        public static double REFRESH_RATE_60 = 1000.0 / 60;
+        public static double REFRESH_RATE_30 = 1000.0 / 30;
+        public static double REFRESH_RATE_15 = 1000.0 / 15;
         public static double REFRESH_RATE_5 = 200;
         public static double REFRESH_RATE_1 = 1000;
 
