@@ -76,14 +76,14 @@ namespace Integrity.GameMap
       }
       public void SetCellIndex(int x, int y, int z)
       {
-        // X sits in the top 12 bits, Y in bits 12 to 19 (masked by 1044480 = 0xFF000), and Z in
+        // X sits in the top 12 bits, Y in bits 12 to 19 (masked by 0xFF000), and Z in
         // the low 12 bits. For example, (1, 2, 3) packs to 0x00102003.
         this.hashCode = (uint)(x << 20);
         uint u = (uint)(y << 12);
-        u &= 1044480;
+        u &= 0xFF000;
         this.hashCode |= u;
         u = (uint)(z);
-        u &= 4095;
+        u &= 0xFFF;
         this.hashCode |= u;
       }
       public void SetHashCode(int hc)

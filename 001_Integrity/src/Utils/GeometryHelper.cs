@@ -80,9 +80,9 @@ public struct FloatUnion
     /// </summary>
     public float ApproxSqrt()
     {
-        n -= 8388608;
+        n -= 1 << 23;
         n >>= 1;
-        n += 536870912;
+        n += 1 << 29;
         return x;
     }
 }
